@@ -165,6 +165,8 @@ public class ApplicationSettings
 
     private const string kAvailableDiceCount = "EnabledDiceCount";
     private const string kAvailableDicePrefix = "EnabledDie_";
+    private const string kCurrentDiceCount = "CurrentDiceCount";
+    private const string kCurrentDicePrefix = "CurrentDie_";
 
     private const string kNumPresets = "NumPresets";
     private const string kPresetNamePrefix = "PresetName_";
@@ -240,6 +242,11 @@ public class ApplicationSettings
         // missing.
         SortAvailableDice();
 
+        // Read the dice left on the table
+        currentRollingDice.Clear();
+        for (int idx = 0; idx < PlayerPrefs.GetInt(kCurrentDiceCount, 0); ++idx)
+            currentRollingDice.Add((DieType)Enum.Parse(typeof(DieType), PlayerPrefs.GetString(kCurrentDicePrefix + idx)));
+
         // Read the presets list
         diePresets.Clear();
         // Presets are stored flat: the name under PresetName_i, the size under PresetDiceCount_i,
@@ -303,6 +310,11 @@ public class ApplicationSettings
         {
             PlayerPrefs.SetString(kAvailableDicePrefix + i, activeDiceTypes[i].ToString());
         }
+
+        // Save the dice on the table
+        PlayerPrefs.SetInt(kCurrentDiceCount, currentRollingDice.Count);
+        for (int i = 0; i < currentRollingDice.Count; ++i)
+            PlayerPrefs.SetString(kCurrentDicePrefix + i, currentRollingDice[i].ToString());
 
         // Save the sound effects
         List<AudioController.SoundEffect> activeSoundEffects = new List<AudioController.SoundEffect>(savedSounds.Keys);

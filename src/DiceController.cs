@@ -671,9 +671,9 @@ public class DiceController : MonoBehaviour
 
 	protected void LoadCurrentPreset()
 	{
+		List<DieType> diceToAdd = ApplicationSettings.Instance.CurrentDice;
 		this.DeleteAllDice();
 		menuManager.LoadAddableDiceTypes(ApplicationSettings.Instance.ActiveDice);
-		List<DieType> diceToAdd = ApplicationSettings.Instance.CurrentDice;
 		this.StartCoroutine(this.CoroutineAddSavedDice(diceToAdd));
 	}
 
@@ -840,9 +840,9 @@ public class DiceController : MonoBehaviour
 				newPos = new Vector3();
 				Queue<Vector3> posAccum = dragPositions[inputID];
 				// The throw velocity is the sum of the steps between remembered positions, scaled
-				// by 3 on x and y with z set to 0. A queue that does not hold more than four
-				// positions drops the die with no velocity.
-				if(posAccum.Count > kNumDragPositionsRemembered)
+				// by 3 on x and y with z set to 0. A queue that holds fewer than four positions
+				// drops the die with no velocity.
+				if(posAccum.Count >= kNumDragPositionsRemembered)
 				{
 					Vector3 lastPos = posAccum.Dequeue();
 					while(posAccum.Count > 0)

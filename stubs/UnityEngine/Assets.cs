@@ -1,0 +1,256 @@
+// Stand-in for UnityEngine's assets and their components: Resources loading placeholder files, TextAsset,
+// Texture, Texture2D, Material, Mesh, MeshFilter, Renderer, MeshRenderer, Animation and Light.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+		public static string RootPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+		/// <summary>
+		/// The asset in "RootPath/path.ending", typed by its ending; the same object until it is unloaded; null if missing.
+		/// </summary>
+		public static Object Load(string path)
+		{
+			if (string.IsNullOrEmpty(path))
+				return null;
+			string key = Path.Combine(RootPath, path);
+			if (loaded.TryGetValue(key, out Object asset))
+				return asset;
+			string directory = Path.GetDirectoryName(key);
+			if (!Directory.Exists(directory))
+				return null;
+			string[] files = Directory.GetFiles(directory);
+			Array.Sort(files, StringComparer.Ordinal);
+			foreach (string file in files)
+			{
+				if (Path.GetFileNameWithoutExtension(file) != Path.GetFileName(key) || (asset = Read(file)) == null)
+					continue;
+				asset.name = Path.GetFileName(key);
+				loaded[key] = asset;
+				return asset;
+			}
+			return null;
+		}
+
+		public static T Load<T>(string path) where T : Object => Load(path) as T;
+
+		static Object Read(string file)
+		{
+			switch (Path.GetExtension(file).ToLowerInvariant())
+			{
+				case ".png":
+				case ".jpg":
+					return Texture2D.FromFile(file);
+				case ".wav":
+				case ".ogg":
+				case ".mp3":
+					return new AudioClip();
+				case ".txt":
+				case ".xml":
+				case ".bytes":
+					return new TextAsset(File.ReadAllText(file));
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Forgets the asset, so the next Load of its path reads a new one.
+		/// </summary>
+		public static void UnloadAsset(Object asset)
+		{
+			foreach (KeyValuePair<string, Object> entry in new List<KeyValuePair<string, Object>>(loaded))
+				if (ReferenceEquals(entry.Value, asset))
+					loaded.Remove(entry.Key);
+		}
+
+		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
+
+		internal static void Clear() => loaded.Clear();
+	}
+
+	public class TextAsset : Object
+	{
+		public TextAsset(string text)
+		{
+			this.text = text;
+		}
+
+		public string text { get; }
+	}
+
+	public class Texture : Object
+	{
+		public int width { get; set; }
+		public int height { get; set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+		}
+
+		/// <summary>
+		/// A texture of the size a PNG file's header gives; other files give 0 by 0.
+		/// </summary>
+		internal static Texture2D FromFile(string file)
+		{
+			byte[] header = new byte[24];
+			int read;
+			using (FileStream stream = File.OpenRead(file))
+				read = stream.Read(header, 0, header.Length);
+			if (read < header.Length || header[1] != 'P' || header[2] != 'N' || header[3] != 'G')
+				return new Texture2D(0, 0);
+			return new Texture2D(header[16] << 24 | header[17] << 16 | header[18] << 8 | header[19], header[20] << 24 | header[21] << 16 | header[22] << 8 | header[23]);
+		}
+	}
+
+	public class Material : Object
+	{
+		Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		Dictionary<string, float> floats = new Dictionary<string, float>();
+
+		public Material()
+		{
+		}
+
+		public Material(Material source)
+		{
+			name = source.name;
+			mainTexture = source.mainTexture;
+			colors = new Dictionary<string, Color>(source.colors);
+			floats = new Dictionary<string, float>(source.floats);
+		}
+
+		public Texture mainTexture { get; set; }
+
+		public Color color
+		{
+			get => GetColor("_Color");
+			set => SetColor("_Color", value);
+		}
+
+		/// <summary>
+		/// A colour property never set reads as white.
+		/// </summary>
+		public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out Color value) ? value : Color.white;
+		public void SetColor(string propertyName, Color value) => colors[propertyName] = value;
+		public float GetFloat(string propertyName) => floats.TryGetValue(propertyName, out float value) ? value : 0f;
+		public void SetFloat(string propertyName, float value) => floats[propertyName] = value;
+	}
+
+	public class Mesh : Object
+	{
+		Vector3[] vertexList = new Vector3[0];
+		Color[] colorList = new Color[0];
+
+		public Mesh()
+		{
+		}
+
+		internal Mesh(Mesh source)
+		{
+			name = source.name + " Instance";
+			vertexList = source.vertices;
+			colorList = source.colors;
+		}
+
+		/// <summary>
+		/// Reading gives a copy of the array, as the engine does; writing stores a copy.
+		/// </summary>
+		public Vector3[] vertices
+		{
+			get => (Vector3[])vertexList.Clone();
+			set => vertexList = (Vector3[])value.Clone();
+		}
+
+		public int vertexCount => vertexList.Length;
+
+		public Color[] colors
+		{
+			get => (Color[])colorList.Clone();
+			set => colorList = (Color[])value.Clone();
+		}
+
+		public Color32[] colors32
+		{
+			get => Array.ConvertAll(colorList, color => (Color32)color);
+			set => colorList = Array.ConvertAll(value, color => (Color)color);
+		}
+	}
+
+	public class MeshFilter : Component
+	{
+		[NonSerialized] Mesh ownMesh;
+
+		public Mesh sharedMesh { get; set; }
+
+		/// <summary>
+		/// On first read this filter gets its own copy of the shared mesh.
+		/// </summary>
+		public Mesh mesh
+		{
+			get
+			{
+				if (sharedMesh != null && sharedMesh != ownMesh)
+					sharedMesh = ownMesh = new Mesh(sharedMesh);
+				return sharedMesh;
+			}
+			set => sharedMesh = ownMesh = value;
+		}
+	}
+
+	public class Renderer : Component
+	{
+		[NonSerialized] Material ownMaterial;
+
+		public bool enabled { get; set; } = true;
+		public Material sharedMaterial { get; set; }
+
+		/// <summary>
+		/// On read, a material this renderer does not own yet is replaced by its own copy.
+		/// </summary>
+		public Material material
+		{
+			get
+			{
+				if (sharedMaterial != null && sharedMaterial != ownMaterial)
+					sharedMaterial = ownMaterial = new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" };
+				return sharedMaterial;
+			}
+			set => sharedMaterial = value;
+		}
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	/// <summary>
+	/// Holds no clips: Play records the name of what was asked to play.
+	/// </summary>
+	public class Animation : Behaviour
+	{
+		[NonSerialized] string playing;
+
+		public bool Play(string animation)
+		{
+			if (!isActiveAndEnabled)
+				return false;
+			playing = animation;
+			return true;
+		}
+	}
+
+	public class Light : Behaviour
+	{
+	}
+}
