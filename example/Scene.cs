@@ -659,7 +659,7 @@ public class Scene
 		Button("BackButton", menuObject, "BACK", -width / 2f + 90f, height / 2f - 80f, menu, "CloseMenu", 160, 80, -1f);
 		GameObject scroll = Node("CreditsScroll", menuObject);
 		menu.dragPanel = scroll.AddComponent<UIScrollView>();
-		Label("CreditsText", scroll, "DICE ROLLER - DESIGN, CODE, ART AND SOUND BY ITS MAKERS. STAR WARS AND ITS GAMES ARE TRADEMARKS OF THEIR OWNERS.", 0f, 0f, 600, 400, -1f);
+		Label("CreditsText", scroll, "CREDITS AND LEGAL NOTICES", 0f, 0f, 600, 400, -1f);
 		return menu;
 	}
 

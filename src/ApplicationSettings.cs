@@ -242,10 +242,19 @@ public class ApplicationSettings
         // missing.
         SortAvailableDice();
 
-        // Read the dice left on the table
+        // Read the dice left on the table; like the active dice, a name that fails to parse is skipped
         currentRollingDice.Clear();
         for (int idx = 0; idx < PlayerPrefs.GetInt(kCurrentDiceCount, 0); ++idx)
-            currentRollingDice.Add((DieType)Enum.Parse(typeof(DieType), PlayerPrefs.GetString(kCurrentDicePrefix + idx)));
+        {
+            try
+            {
+                currentRollingDice.Add((DieType)Enum.Parse(typeof(DieType), PlayerPrefs.GetString(kCurrentDicePrefix + idx)));
+            }
+            catch (Exception exc)
+            {
+                Debug.Log("Unable to parse current die type Exception: " + exc.ToString());
+            }
+        }
 
         // Read the presets list
         diePresets.Clear();

@@ -1,0 +1,189 @@
+// One test a job of DESIGN.md, played on the table: jobs 1 to 11.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TableJobs
+{
+	static List<string> Types(Play play) => play.Table.Select(die => die.dieType.ToString()).OrderBy(type => type).ToList();
+
+	[Fact]
+	public void Job01_StartOpensTheSavedTable()
+	{
+		string prefs = Path.GetTempFileName();
+		File.WriteAllText(prefs, "i\tEnabledDiceCount\t2\ns\tEnabledDie_0\tGeneric_D20\ns\tEnabledDie_1\tXWing_Attack\n"
+			+ "s\tBackgroundResource\tVADER\ni\tCurrentDiceCount\t1\ns\tCurrentDie_0\tGeneric_D8\n");
+		Play play = new Play(prefs);
+		play.Run("wait 1");
+		Assert.Equal(new[] { "XWing_Attack", "Generic_D20" }, play.AddList());
+		Assert.Equal(new[] { "Generic_D8" }, Types(play));
+		Assert.Contains("background Vader", play.Game.ScreenText());
+	}
+
+	[Fact]
+	public void Job02_TappingATypeAddsADieUpTo20()
+	{
+		Play play = new Play();
+		play.Run("tap AddDie-Generic_D6");
+		play.Settle();
+		Assert.Equal(new[] { "Generic_D6" }, Types(play));
+		for (int i = 0; i < 19; ++i)
+			play.Dice.AddDieOfType(DieType.Generic_D4);
+		play.Run("tap AddDie-Generic_D6", "wait 0.5");
+		Assert.Equal(20, play.Table.Count);
+		Assert.Single(play.Shown("DialogMaxDice"));
+		play.Run("tap DialogMaxDice");
+		Assert.Empty(play.Shown("DialogMaxDice"));
+	}
+
+	[Fact]
+	public void Job03_RollSumsTheUpwardFacesOfTheRolledDice()
+	{
+		Play play = new Play();
+		List<DieBase> dice = play.Add(DieType.Generic_D6, DieType.Generic_D8);
+		play.Radial("RadialRoll");
+		Assert.All(dice, die => Assert.Null(die.Result));
+		play.Settle();
+		Assert.Equal(new[] { dice.Sum(die => die.Result.results[0].resultValue).ToString() }, play.Rows());
+		Assert.All(dice, die => Assert.True(die.Result.transform.forward.z > 0.999f));
+		DieSide kept = dice[0].Result;
+		dice[1].SetSelected(true);
+		play.Radial("RadialRoll");
+		Assert.Same(kept, dice[0].Result);
+		Assert.Null(dice[1].Result);
+	}
+
+	[Fact]
+	public void Job04_ShakingAboveTheSensitivityRollsOnceIn15Seconds()
+	{
+		Play play = new Play();
+		DieBase die = play.Add(DieType.Generic_D6)[0];
+		AudioController.Instance.SetSoundPack(AudioController.SoundPack.JEDI);
+		int mark = play.Log.Count;
+		play.Run("shake 1 1 1");
+		Assert.Equal(DieBase.DieState.Rest, die.curState);
+		play.Run("shake 0 3 0", "wait 0.5", "shake 0 3 0");
+		Assert.Single(play.Since(mark), "Sound: swish");
+		play.Settle();
+		play.Run("shake 0 0 -3");
+		Assert.Equal(2, play.Since(mark).Count(line => line == "Sound: swish"));
+		play.Settle();
+		Play.Settings.ShakeSensitivity = 0f;
+		play.Run("shake 9 9 9");
+		Assert.Equal(DieBase.DieState.Rest, die.curState);
+	}
+
+	[Fact]
+	public void Job05_TapDoubleTapAndHoldSelect()
+	{
+		Play play = new Play();
+		List<DieBase> dice = play.Add(DieType.Generic_D6, DieType.Generic_D8);
+		Play.Place(dice[0], -2f, 0f);
+		Play.Place(dice[1], 2f, 0f);
+		play.Run("tap Generic_D6");
+		Assert.Equal(new[] { true, false }, dice.Select(die => die.Selected));
+		play.Run("wait 1", "tap Generic_D6", "wait 1");
+		Assert.False(dice[0].Selected);
+		play.Run("tap Generic_D8", "tap Generic_D8", "wait 1");
+		Assert.Equal(new[] { true, true }, dice.Select(die => die.Selected));
+		play.Run("tap Generic_D6", "wait 1", "hold Generic_D6 1");
+		Assert.Equal(new[] { true, false }, dice.Select(die => die.Selected));
+	}
+
+	[Fact]
+	public void Job06_DraggedDieIsThrownAndLands()
+	{
+		Play play = new Play();
+		DieBase die = play.Add(DieType.Generic_D6)[0];
+		Play.Place(die, -2f, -4f);
+		play.Run("drag Generic_D6 500 900");
+		Assert.Equal(DieBase.DieState.Dropping, die.curState);
+		Assert.True(die.GetComponent<Rigidbody>().velocity.magnitude > 1f);
+		play.Settle();
+		Assert.True(die.transform.position.x > 0f && die.transform.position.y > 0f);
+		Assert.Equal(-1f, die.transform.position.z, 2);
+		Assert.False(die.Selected);
+	}
+
+	[Fact]
+	public void Job07_TappingAResultRowTogglesItsDice()
+	{
+		Play play = new Play();
+		List<DieBase> dice = play.Add(DieType.Generic_D6, DieType.SWRPG_Force);
+		play.Run("tap ResultRow#1");
+		Assert.Equal(new[] { true, false }, dice.Select(die => die.Selected));
+		play.Run("wait 1", "tap ResultRow#1");
+		Assert.False(dice[0].Selected);
+	}
+
+	[Fact]
+	public void Job08_DeleteRemovesTheSelectedOrAll()
+	{
+		Play play = new Play();
+		List<DieBase> dice = play.Add(DieType.Generic_D6, DieType.Generic_D8, DieType.Generic_D20);
+		dice[1].SetSelected(true);
+		dice[2].SetSelected(true);
+		play.Radial("RadialDelete");
+		Assert.Equal(new[] { "Generic_D6" }, Types(play));
+		Assert.Equal(new[] { dice[0].Result.results[0].resultValue.ToString() }, play.Rows());
+		play.Radial("RadialDelete");
+		Assert.Empty(play.Table);
+		Assert.Empty(play.Rows());
+	}
+
+	[Fact]
+	public void Job09_ZoomChangesTheViewAndHidesTheTableUI()
+	{
+		Play play = new Play();
+		play.Add(DieType.Generic_D6);
+		play.Radial("RadialZoom");
+		Assert.Equal(14f, play.Game.Scene.diceCamera.fieldOfView, 2);
+		Assert.Empty(play.AddList());
+		Assert.Empty(play.Rows());
+		play.Radial("RadialZoom");
+		Assert.Equal(20f, play.Game.Scene.diceCamera.fieldOfView, 2);
+		Assert.Equal(27, play.AddList().Count);
+		Assert.Single(play.Rows());
+		Play.Settings.AutoZoom = true;
+		play.Radial("RadialRoll");
+		Assert.Equal(14f, play.Game.Scene.diceCamera.fieldOfView, 2);
+	}
+
+	[Fact]
+	public void Job10_ModifyResultTurnsTheSelectedDice()
+	{
+		Play play = new Play();
+		DieBase die = play.Add(DieType.Generic_D6)[0];
+		play.Run("tap Generic_D6");
+		play.Radial("RadialEdit");
+		Assert.Equal(new[] { "1", "2", "3", "4", "5", "6" }, Enumerable.Range(1, 6).SelectMany(n => play.Shown("Side-" + n)));
+		int side = die.Result.results[0].resultValue % 6 + 1;
+		play.Run("tap Side-" + side, "wait 1");
+		Assert.Empty(play.Shown("Side-1"));
+		Assert.Equal(side, die.Result.results[0].resultValue);
+		Assert.Equal(new[] { side.ToString() }, play.Rows());
+	}
+
+	[Fact]
+	public void Job11_PresetsSaveLoadToggleAdditiveAndDelete()
+	{
+		Play play = new Play();
+		play.Add(DieType.Generic_D6, DieType.Generic_D8);
+		play.Radial("RadialPresets");
+		play.Run("tap PresetSave", "tap PresetName", "type Duo", "tap PresetConfirm");
+		Assert.Equal(new[] { "Duo" }, play.Shown("Preset-Duo"));
+		play.Run("tap PresetClose", "wait 1", "tap AddDie-Generic_D20");
+		play.Settle();
+		play.Radial("RadialPresets");
+		play.Run("tap Preset-Duo", "wait 2");
+		play.Settle();
+		Assert.Equal(new[] { "Generic_D6", "Generic_D8" }, Types(play));
+		play.Radial("RadialPresets");
+		play.Run("tap PresetAdditive", "tap PresetDelete", "tap Preset-Duo", "tap DeleteConfirm");
+		Assert.True(Play.Settings.AdditivePresetLoading);
+		Assert.Empty(play.Shown("Preset-Duo"));
+		Assert.Empty(Play.Settings.Presets);
+	}
+}
