@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's assets and their components: Resources loading placeholder files, TextAsset,
-// Texture, Texture2D, Material, Mesh, MeshFilter, Renderer, MeshRenderer, Animation and Light.
+// Texture, Texture2D, Material, Mesh, MeshFilter, Renderer, MeshRenderer and Animation.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,7 +46,7 @@ namespace UnityEngine
 			{
 				case ".png":
 				case ".jpg":
-					return Texture2D.FromFile(file);
+					return new Texture2D();
 				case ".wav":
 				case ".ogg":
 				case ".mp3":
@@ -86,31 +86,10 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public int width { get; set; }
-		public int height { get; set; }
 	}
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
-
-		/// <summary>
-		/// A texture of the size a PNG file's header gives; other files give 0 by 0.
-		/// </summary>
-		internal static Texture2D FromFile(string file)
-		{
-			byte[] header = new byte[24];
-			int read;
-			using (FileStream stream = File.OpenRead(file))
-				read = stream.Read(header, 0, header.Length);
-			if (read < header.Length || header[1] != 'P' || header[2] != 'N' || header[3] != 'G')
-				return new Texture2D(0, 0);
-			return new Texture2D(header[16] << 24 | header[17] << 16 | header[18] << 8 | header[19], header[20] << 24 | header[21] << 16 | header[22] << 8 | header[23]);
-		}
 	}
 
 	public class Material : Object
@@ -248,9 +227,5 @@ namespace UnityEngine
 			playing = animation;
 			return true;
 		}
-	}
-
-	public class Light : Behaviour
-	{
 	}
 }

@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine's AudioClip and AudioSource: the speaker is the host's output, where each clip
 // that starts is printed by name.
-using System;
-
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -10,20 +8,21 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		[NonSerialized] bool playing;
-
 		public AudioClip clip { get; set; }
-		public bool isPlaying => playing;
 
 		public void Play()
 		{
 			if (clip == null || !isActiveAndEnabled)
 				return;
-			playing = true;
 			EngineHost.Output("Music: " + clip.name);
 		}
 
-		public void Stop() => playing = false;
+		/// <summary>
+		/// The speaker stand-in has nothing to silence: a clip is printed once as it starts.
+		/// </summary>
+		public void Stop()
+		{
+		}
 
 		public void PlayOneShot(AudioClip oneShot)
 		{

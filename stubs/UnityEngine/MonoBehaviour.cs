@@ -79,7 +79,6 @@ namespace UnityEngine
 		int doneFrame = Time.frameCount + 1;
 
 		public bool isDone => Time.frameCount >= doneFrame;
-		public float progress => isDone ? 1f : 0f;
 	}
 
 	public sealed class Coroutine : YieldInstruction

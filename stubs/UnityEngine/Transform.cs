@@ -122,7 +122,6 @@ namespace UnityEngine
 			return Divide(Quaternion.Inverse(localRotation) * (inParent - localPosition), localScale);
 		}
 
-		public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 		public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
 		public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up);
