@@ -152,7 +152,7 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		Vector3 sizeValue = Vector3.one, centerValue;
+		Vector3 sizeValue = Vector3.one;
 
 		public Vector3 size
 		{
@@ -160,18 +160,12 @@ namespace UnityEngine
 			set { sizeValue = value; Invalidate(); }
 		}
 
-		public Vector3 center
-		{
-			get => centerValue;
-			set { centerValue = value; Invalidate(); }
-		}
-
 		/// <summary>
 		/// World half extents from size and scale; as a body it is a sphere of the smallest of them.
 		/// </summary>
 		internal override void Measure(Vector3 scale)
 		{
-			worldCenter = transform.TransformPoint(centerValue);
+			worldCenter = transform.position;
 			halfExtents = new Vector3(Mathf.Abs(sizeValue.x * scale.x), Mathf.Abs(sizeValue.y * scale.y), Mathf.Abs(sizeValue.z * scale.z)) * 0.5f;
 			sphereRadius = Mathf.Min(halfExtents.x, Mathf.Min(halfExtents.y, halfExtents.z));
 			bound = halfExtents.magnitude;
@@ -257,7 +251,6 @@ namespace UnityEngine
 	public class SphereCollider : Collider
 	{
 		float radiusValue = 0.5f;
-		Vector3 centerValue;
 
 		public float radius
 		{
@@ -265,15 +258,9 @@ namespace UnityEngine
 			set { radiusValue = value; Invalidate(); }
 		}
 
-		public Vector3 center
-		{
-			get => centerValue;
-			set { centerValue = value; Invalidate(); }
-		}
-
 		internal override void Measure(Vector3 scale)
 		{
-			worldCenter = transform.TransformPoint(centerValue);
+			worldCenter = transform.position;
 			sphereRadius = bound = radiusValue * Mathf.Max(Mathf.Abs(scale.x), Mathf.Max(Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
 		}
 
