@@ -535,24 +535,29 @@ public class Scene
 	/// <summary>
 	/// The root of a menu that MenuController pushes: its panel and the TweenPosition it slides with.
 	/// </summary>
-	GameObject PushedMenu(string name, GameObject parent, string title, out UIPanel panel)
+	/// <summary>
+	/// A menu that MenuController pushes: its panel, its slide tween and, with a title, the title and
+	/// a back button that closes it.
+	/// </summary>
+	T PushedMenu<T>(string name, GameObject parent, string title, out UIPanel panel) where T : MenuBase
 	{
 		GameObject menuObject = Node(name, parent);
 		panel = menuObject.AddComponent<UIPanel>();
 		Tween<TweenPosition>(menuObject, 0.3f);
 		menuObject.SetActive(false);
+		T menu = menuObject.AddComponent<T>();
 		if (title != null)
 		{
 			Label(name + "Title", menuObject, title, 0f, height / 2f - 80f, 400, 80, -1f);
+			Button("BackButton", menuObject, "BACK", -width / 2f + 90f, height / 2f - 80f, menu, "CloseMenu", 160, 80, -1f);
 		}
-		return menuObject;
+		return menu;
 	}
 
 	MenuMain BuildMenuMain(GameObject parent, MenuController controller)
 	{
-		UIPanel panel;
-		GameObject menuObject = PushedMenu("MenuMain", parent, null, out panel);
-		MenuMain menu = menuObject.AddComponent<MenuMain>();
+		MenuMain menu = PushedMenu<MenuMain>("MenuMain", parent, null, out UIPanel panel);
+		GameObject menuObject = menu.gameObject;
 		menu.PanelMain = panel;
 
 		// A spinning, vertex-coloured die decorates the menu.
@@ -581,11 +586,9 @@ public class Scene
 
 	MenuActiveDice BuildActiveDiceMenu(GameObject parent)
 	{
-		UIPanel panel;
-		GameObject menuObject = PushedMenu("MenuActiveDice", parent, "ACTIVE DICE", out panel);
-		MenuActiveDice menu = menuObject.AddComponent<MenuActiveDice>();
+		MenuActiveDice menu = PushedMenu<MenuActiveDice>("MenuActiveDice", parent, "ACTIVE DICE", out UIPanel panel);
+		GameObject menuObject = menu.gameObject;
 		menu.PanelMain = panel;
-		Button("BackButton", menuObject, "BACK", -width / 2f + 90f, height / 2f - 80f, menu, "CloseMenu", 160, 80, -1f);
 		GameObject scroll = Node("ActiveDiceScroll", menuObject);
 		menu.draggableArea = scroll.AddComponent<UIScrollView>();
 		// The six groups are shown whole, the table shrunk to the screen's height.
@@ -619,12 +622,10 @@ public class Scene
 
 	MenuSettings BuildSettingsMenu(GameObject parent)
 	{
-		UIPanel panel;
-		GameObject menuObject = PushedMenu("MenuSettings", parent, "SETTINGS", out panel);
-		MenuSettings menu = menuObject.AddComponent<MenuSettings>();
+		MenuSettings menu = PushedMenu<MenuSettings>("MenuSettings", parent, "SETTINGS", out UIPanel panel);
+		GameObject menuObject = menu.gameObject;
 		menu.PanelMain = panel;
 		menu.matRollingBG = matRollingBG;
-		Button("BackButton", menuObject, "BACK", -width / 2f + 90f, height / 2f - 80f, menu, "CloseMenu", 160, 80, -1f);
 		menu.TexBGUI = Widget<UITexture>(Node("BackgroundPreview", menuObject, 0f, 400f, -1f), 300, 150);
 
 		menu.popupBackground = Sprite("PopupBackground", menuObject, "popup", 0f, 270f, 400, 70, true, -1f).gameObject.AddComponent<UIPopupList>();
@@ -652,11 +653,9 @@ public class Scene
 
 	MenuCreditsLegal BuildCreditsMenu(GameObject parent)
 	{
-		UIPanel panel;
-		GameObject menuObject = PushedMenu("MenuCredits", parent, "CREDITS", out panel);
-		MenuCreditsLegal menu = menuObject.AddComponent<MenuCreditsLegal>();
+		MenuCreditsLegal menu = PushedMenu<MenuCreditsLegal>("MenuCredits", parent, "CREDITS", out UIPanel panel);
+		GameObject menuObject = menu.gameObject;
 		menu.PanelMain = panel;
-		Button("BackButton", menuObject, "BACK", -width / 2f + 90f, height / 2f - 80f, menu, "CloseMenu", 160, 80, -1f);
 		GameObject scroll = Node("CreditsScroll", menuObject);
 		menu.dragPanel = scroll.AddComponent<UIScrollView>();
 		Label("CreditsText", scroll, "CREDITS AND LEGAL NOTICES", 0f, 0f, 600, 400, -1f);
@@ -665,11 +664,9 @@ public class Scene
 
 	MenuHelp BuildHelpMenu(GameObject parent)
 	{
-		UIPanel panel;
-		GameObject menuObject = PushedMenu("MenuHelp", parent, "HELP", out panel);
-		MenuHelp menu = menuObject.AddComponent<MenuHelp>();
+		MenuHelp menu = PushedMenu<MenuHelp>("MenuHelp", parent, "HELP", out UIPanel panel);
+		GameObject menuObject = menu.gameObject;
 		menu.PanelMain = panel;
-		Button("BackButton", menuObject, "BACK", -width / 2f + 90f, height / 2f - 80f, menu, "CloseMenu", 160, 80, -1f);
 		GameObject scroll = Node("HelpScroll", menuObject);
 		menu.dragPanel = scroll.AddComponent<UIScrollView>();
 		string[] topics = { "ADD DICE: TAP A DIE IN THE LIST AT THE TOP.", "ROLL: TAP THE TABLE, THEN ROLL, OR SHAKE THE PHONE.", "SELECT: TAP A DIE; DOUBLE TAP FOR ALL; HOLD TO INVERT." };
