@@ -77,8 +77,7 @@ public static class DiePrefabs
 		ring.AddComponent<Animation>();
 		dieBase.parentSelectionRing = ring;
 		SphereCollider dieToDie = Scene.Node("DieToDie", die).AddComponent<SphereCollider>();
-		dieToDie.radius = 1.75f;
-		dieToDie.isTrigger = true;
+		dieToDie.radius = 1f;
 		dieBase.dieToDieCollider = dieToDie;
 		GameObject touch = Scene.Node("Touch", die);
 		touch.layer = Scene.kDieTouchLayer;

@@ -1,5 +1,5 @@
 // The example's host: plays the engine's part for one run of the game. It builds the scene, drives the
-// player loop in frames of 1/30 s of game time, turns the commands of DESIGN.md into touches, keys and
+// player loop in frames of 1/30 s of game time, turns the commands of the README into touches, keys and
 // device input, and prints what the screen shows. Program.cs and the tests use it.
 using System;
 using System.Collections.Generic;
@@ -86,7 +86,7 @@ public class Game
 		}
 		string line = commandLine.Trim();
 		string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-		if (words.Length == 0 || words[0].StartsWith("#"))
+		if (words.Length == 0)
 		{
 			return true;
 		}
@@ -176,31 +176,29 @@ public class Game
 	/// </summary>
 	void Gesture(Vector2 from, Vector2 to, int moveFrames, int holdFrames)
 	{
-		Touch(from, Vector2.zero, TouchPhase.Began);
+		Touch(from, TouchPhase.Began);
 		Vector2 last = from;
 		for (int i = 1; i <= moveFrames; ++i)
 		{
 			float part = (float)i / moveFrames;
 			Vector2 next = new Vector2(from.x + (to.x - from.x) * part, from.y + (to.y - from.y) * part);
-			Touch(next, new Vector2(next.x - last.x, next.y - last.y), TouchPhase.Moved);
+			Touch(next, TouchPhase.Moved);
 			last = next;
 		}
 		for (int i = 0; i < holdFrames; ++i)
 		{
-			Touch(last, Vector2.zero, TouchPhase.Stationary);
+			Touch(last, TouchPhase.Stationary);
 		}
-		Touch(last, Vector2.zero, TouchPhase.Ended);
+		Touch(last, TouchPhase.Ended);
 		Input.touches = new Touch[0];
 	}
 
-	void Touch(Vector2 position, Vector2 delta, TouchPhase phase)
+	void Touch(Vector2 position, TouchPhase phase)
 	{
 		Touch touch = new Touch();
 		touch.fingerId = 0;
 		touch.position = position;
-		touch.deltaPosition = delta;
 		touch.phase = phase;
-		touch.tapCount = 1;
 		Input.touches = new Touch[] { touch };
 		Step();
 	}

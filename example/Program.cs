@@ -1,5 +1,5 @@
 // The example's entry point: starts the game on a simulated phone and runs the commands read from
-// standard input, one a line (see DESIGN.md). Options: --screen WxH, --dpi N, --prefs FILE.
+// standard input, one a line (see the README). Options: --screen WxH, --dpi N, --prefs FILE.
 // The end of input quits as the app's EXIT does.
 using System;
 using System.Globalization;

@@ -533,9 +533,6 @@ public class Scene
 	}
 
 	/// <summary>
-	/// The root of a menu that MenuController pushes: its panel and the TweenPosition it slides with.
-	/// </summary>
-	/// <summary>
 	/// A menu that MenuController pushes: its panel, its slide tween and, with a title, the title and
 	/// a back button that closes it.
 	/// </summary>

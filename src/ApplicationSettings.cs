@@ -243,12 +243,19 @@ public class ApplicationSettings
         SortAvailableDice();
 
         // Read the dice left on the table; like the active dice, a name that fails to parse is skipped
+        int numCurrentDice = PlayerPrefs.GetInt(kCurrentDiceCount, 0);
         currentRollingDice.Clear();
-        for (int idx = 0; idx < PlayerPrefs.GetInt(kCurrentDiceCount, 0); ++idx)
+        for (int idx = 0; idx < numCurrentDice; ++idx)
         {
+            savedDieValue = PlayerPrefs.GetString(kCurrentDicePrefix + idx, string.Empty);
             try
             {
-                currentRollingDice.Add((DieType)Enum.Parse(typeof(DieType), PlayerPrefs.GetString(kCurrentDicePrefix + idx)));
+                object result = Enum.Parse(typeof(DieType), savedDieValue, true);
+                if (result != null)
+                {
+                    DieType parsedValue = (DieType)((int)result);
+                    currentRollingDice.Add(parsedValue);
+                }
             }
             catch (Exception exc)
             {
@@ -323,7 +330,9 @@ public class ApplicationSettings
         // Save the dice on the table
         PlayerPrefs.SetInt(kCurrentDiceCount, currentRollingDice.Count);
         for (int i = 0; i < currentRollingDice.Count; ++i)
+        {
             PlayerPrefs.SetString(kCurrentDicePrefix + i, currentRollingDice[i].ToString());
+        }
 
         // Save the sound effects
         List<AudioController.SoundEffect> activeSoundEffects = new List<AudioController.SoundEffect>(savedSounds.Keys);

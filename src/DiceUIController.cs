@@ -9,7 +9,12 @@ using System.Collections.Generic;
 /// </summary>
 public class DiceUIController : MonoBehaviour
 {
-	public static DiceUIController Instance;
+	private static DiceUIController myInstance;
+
+	public static DiceUIController Instance
+	{
+		get { return myInstance; }
+	}
 
 	public Camera uiCamera;
 	public AddDiceList addDiceList;
@@ -24,7 +29,7 @@ public class DiceUIController : MonoBehaviour
 
 	private void Awake()
 	{
-		Instance = this;
+		myInstance = this;
 	}
 
 	private void Update()
@@ -75,15 +80,14 @@ public class DiceUIController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The main menu has finished its own hide animation when it closes; the other menus stay
-	/// shown after closing, so they are hidden here.
+	/// Menus stay shown after closing, so they are hidden here; the main menu has finished its own
+	/// hide animation by then.
 	/// </summary>
 	private void MenuClosed()
 	{
 		MenuBase closedMenu = this.openMenu;
 		this.ReleaseOpenMenu();
-		if(closedMenu != this.menuMain)
-			closedMenu.HideMenu();
+		closedMenu.HideMenu();
 	}
 
 	/// <summary>

@@ -68,16 +68,16 @@ public class DieEditDialog : MenuBase
 
 	// -------------------------------------------
 	/// <summary>
-	/// Numbers show their value and symbols their result type, separated by spaces, e.g. "2" or
-	/// "SWRPG_Success SWRPG_Advantage".
+	/// Numbers show their value and symbols their result type and value, separated by commas, e.g.
+	/// "2" or "IA_Damage 2, IA_Surge 1", so sides that differ only in a symbol's value read apart.
 	/// </summary>
 	protected string LabelForSide(DieSide side)
 	{
 		List<string> parts = new List<string>();
 		foreach (DieResult result in side.results)
 		{
-			parts.Add(result.resultType == DieResultType.Number ? result.resultValue.ToString() : result.resultType.ToString());
+			parts.Add(result.resultType == DieResultType.Number ? result.resultValue.ToString() : result.resultType + " " + result.resultValue);
 		}
-		return string.Join(" ", parts.ToArray());
+		return string.Join(", ", parts.ToArray());
 	}
 }

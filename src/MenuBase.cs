@@ -27,7 +27,7 @@ public class MenuBase : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// This menu goes away at once, with no close animation, and whoever showed it shows `menu`
+	/// This menu goes away at once, with no close animation, and whoever showed it shows menu
 	/// instead.
 	/// </summary>
 	public void ReplaceMenuInStack(MenuBase menu) {

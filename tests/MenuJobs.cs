@@ -1,4 +1,4 @@
-// One test a job of DESIGN.md, played through the menus and the device: jobs 12 to 20.
+// One test a job played through the menus and the device (Job12 to Job20), with the example's commands (see the README).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -20,6 +20,7 @@ public class MenuJobs
 		Assert.Empty(play.Shown("MenuSettingsTitle"));
 		play.Run("tap ButtonRoll", "wait 3");
 		Assert.Empty(play.Shown("ButtonRoll"));
+		Assert.False(play.Game.Scene.menuController.gameObject.activeSelf);
 		play.Radial("RadialMenu");
 		play.Run("wait 1");
 		Assert.Single(play.Shown("ButtonRoll"));

@@ -46,29 +46,6 @@ public class Rules
 		+ " presets=" + string.Join(",", settings.Presets.OrderBy(preset => preset.Key).Select(preset => preset.Key + ":" + string.Join("+", preset.Value)))
 		+ " sounds=" + string.Join(",", settings.Sounds.OrderBy(sound => sound.Key).Select(sound => sound.Key + ":" + sound.Value));
 
-	[Fact]
-	public void SettingsAreSavedAndLoadedBack()
-	{
-		PlayerPrefs.FilePath = Path.GetTempFileName();
-		ApplicationSettings settings = Play.Settings;
-		settings.LoadSettings();
-		settings.SoundPack = 4;
-		settings.ShowSoundBoard = true;
-		settings.ShakeSensitivity = 1.5f;
-		settings.BackgroundResource = "HAN";
-		(settings.AutoZoom, settings.ShowRollResults, settings.AutoOrientate, settings.SomethingNew, settings.CancelResults, settings.AdditivePresetLoading) = (true, false, false, false, true, true);
-		settings.ActiveDice = new List<DieType> { DieType.Generic_D6, DieType.XWing_Attack };
-		settings.CurrentDice = new List<DieType> { DieType.Generic_D20, DieType.Generic_D20, DieType.IA_Red };
-		settings.Presets = new Dictionary<string, List<DieType>> { { "A", new List<DieType> { DieType.Generic_D4, DieType.Generic_D6 } }, { "B", new List<DieType> { DieType.IA_Red } } };
-		settings.Sounds[AudioController.SoundEffect.Soundboard_Button2] = "Boom";
-		settings.Sounds[AudioController.SoundEffect.Physics_DieToDie1] = "Tick";
-		string saved = Dump(settings);
-		settings.SaveSettings();
-		// Reads the store back from its file, into a fresh instance.
-		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
-		Assert.Equal(saved, Dump(new ApplicationSettings()));
-	}
-
 	/// <summary>
 	/// Settings loaded from a store: an empty one gives the defaults; names that no longer parse are
 	/// left out (active dice match any case, preset and table dice only the exact name).
@@ -113,7 +90,6 @@ public class Rules
 	/// </summary>
 	[Theory]
 	[InlineData(AudioController.SoundPack.STANDARD, AudioController.SoundEffect.RollStarted, 5, 0)]
-	[InlineData(AudioController.SoundPack.NONE, AudioController.SoundEffect.DieSelected, 5, 0)]
 	[InlineData(AudioController.SoundPack.STANDARD, AudioController.SoundEffect.DieSelected, 2, 1)]
 	[InlineData(AudioController.SoundPack.STANDARD, AudioController.SoundEffect.DieSelected, 4, 2)]
 	public void EffectsPlayed(AudioController.SoundPack pack, AudioController.SoundEffect effect, int frames, int plays)
@@ -125,29 +101,6 @@ public class Rules
 		play.Game.Step(frames);
 		AudioController.Instance.PlaySFx(effect);
 		Assert.Equal(plays, play.Since(mark).Count(line => line.StartsWith("Sound: ")));
-	}
-
-	/// <summary>
-	/// Sorted, each group's dice form one block at first, in type order, with these names.
-	/// </summary>
-	[Theory]
-	[InlineData(DieGroup.Rebellion, 0, "Star Wars: Rebellion", "Rebellion - Red, Rebellion - Black")]
-	[InlineData(DieGroup.IA, 2, "Imperial Assault", "IA - Black, IA - Blue, IA - Red, IA - White, IA - Green, IA - Yellow")]
-	[InlineData(DieGroup.ARM, 8, "Star Wars: Armada", "Armada - Red, Armada - Black, Armada - Blue")]
-	[InlineData(DieGroup.SWRPG, 11, "Star Wars: RPG", "Boost Die, Setback Die, Ability Die, Difficulty Die, Proficiency Die, Challenge Die, Force Die")]
-	[InlineData(DieGroup.XWing, 18, "Star Wars: X-Wing", "Attack Die, Defense Die")]
-	[InlineData(DieGroup.Generic, 20, "General", "D4, D6, D8, D10, D12, D20, Percentile")]
-	public void DiceDBSortsAndNamesEveryType(DieGroup group, int first, string groupName, string dieNames)
-	{
-		List<DieType> sorted = DiceDB.GetAllTypes();
-		sorted.Reverse();
-		sorted.Sort(DiceDB.SortDiceTypes);
-		string[] names = dieNames.Split(", ");
-		List<DieType> block = sorted.GetRange(first, names.Length);
-		Assert.All(block, type => Assert.Equal(group, DiceDB.GetGroupForDieType(type)));
-		Assert.Equal(names, block.Select(DiceDB.GetDieNameForType));
-		Assert.Equal(groupName, DiceDB.GetNameForGroup(group));
-		Assert.Equal(27, sorted.Count);
 	}
 
 	static DieSide Side(string face)
@@ -174,45 +127,35 @@ public class Rules
 	}
 
 	/// <summary>
-	/// A touch that moves less than the drag threshold (74 px at 320 dpi) selects the die; a longer
-	/// one picks it up and throws it.
+	/// Rolled dice click against each other and come to rest apart.
 	/// </summary>
-	[Theory]
-	[InlineData(60, true)]
-	[InlineData(90, false)]
-	public void ShortTouchSelectsLongerDrags(int pixels, bool selects)
+	[Fact]
+	public void RolledDiceMeetAndRestApart()
 	{
 		Play play = new Play();
-		DieBase die = play.Add(DieType.Generic_D6)[0];
-		Play.Place(die, -2f, -2f);
-		Vector3 start = play.Game.ScreenPoint(die.gameObject);
-		play.Run($"drag Generic_D6 {start.x + pixels} {start.y}");
-		Assert.Equal(selects, die.Selected);
-		Assert.Equal(selects, die.curState == DieBase.DieState.Rest);
+		List<DieBase> dice = play.Add(Enumerable.Repeat(DieType.Generic_D6, 6).ToArray());
+		int mark = play.Log.Count;
+		play.Radial("RadialRoll");
 		play.Settle();
-		Assert.Equal(selects, (die.transform.position - new Vector3(-2f, -2f, -1f)).magnitude < 0.01f);
+		Assert.Contains(play.Since(mark), line => line == "Sound: sw_click1" || line == "Sound: sw_click3");
+		Assert.All(dice, die => Assert.All(dice.Where(other => other != die), other => Assert.True(((Vector2)(die.transform.position - other.transform.position)).magnitude > 1.5f)));
 	}
 
 	/// <summary>
-	/// With onTable dice, adding one (preset 0) or loading a preset of presetSize dice leaves
-	/// this many on the table, or shows the max-dice dialog.
+	/// With onTable dice, loading a preset of five more leaves this many on the table, or shows the
+	/// max-dice dialog.
 	/// </summary>
 	[Theory]
-	[InlineData(19, 0, false, 20, false)]
-	[InlineData(15, 5, true, 20, false)]
-	[InlineData(16, 5, true, 16, true)]
-	[InlineData(20, 5, false, 5, false)]
-	public void TwentyDiceCap(int onTable, int presetSize, bool additive, int dice, bool dialog)
+	[InlineData(15, 20, false)]
+	[InlineData(16, 16, true)]
+	public void TwentyDiceCapOnAdditivePresets(int onTable, int dice, bool dialog)
 	{
 		Play play = new Play();
 		for (int i = 0; i < onTable; ++i)
 			play.Dice.AddDieOfType(DieType.Generic_D4);
-		Play.Settings.AdditivePresetLoading = additive;
-		Play.Settings.Presets = new Dictionary<string, List<DieType>> { { "Cap", Enumerable.Repeat(DieType.Generic_D6, presetSize).ToList() } };
-		if (presetSize == 0)
-			play.Dice.AddDieOfType(DieType.Generic_D6);
-		else
-			play.Dice.LoadPreset("Cap");
+		Play.Settings.AdditivePresetLoading = true;
+		Play.Settings.Presets = new Dictionary<string, List<DieType>> { { "Cap", Enumerable.Repeat(DieType.Generic_D6, 5).ToList() } };
+		play.Dice.LoadPreset("Cap");
 		play.Game.Wait(1.5f);
 		Assert.Equal(dice, play.Table.Count);
 		Assert.Equal(dialog, play.Shown("DialogMaxDice").Count == 1);

@@ -1,4 +1,4 @@
-// One test a job of DESIGN.md, played on the table: jobs 1 to 11.
+// One test a job played on the table (Job01 to Job11), with the example's commands (see the README).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -155,15 +155,15 @@ public class TableJobs
 	public void Job10_ModifyResultTurnsTheSelectedDice()
 	{
 		Play play = new Play();
-		DieBase die = play.Add(DieType.Generic_D6)[0];
-		play.Run("tap Generic_D6");
+		DieBase die = play.Add(DieType.IA_Red)[0];
+		Play.Turn(die, "IA_Damage");
+		play.Run("tap IA_Red", "wait 1");
 		play.Radial("RadialEdit");
-		Assert.Equal(new[] { "1", "2", "3", "4", "5", "6" }, Enumerable.Range(1, 6).SelectMany(n => play.Shown("Side-" + n)));
-		int side = die.Result.results[0].resultValue % 6 + 1;
-		play.Run("tap Side-" + side, "wait 1");
+		Assert.Equal(new[] { "IA_Damage 1", "IA_Damage 2", "IA_Damage 3", "IA_Damage 2, IA_Surge 1" }, Enumerable.Range(1, 5).SelectMany(n => play.Shown("Side-" + n)));
+		play.Run("tap Side-4", "wait 1");
 		Assert.Empty(play.Shown("Side-1"));
-		Assert.Equal(side, die.Result.results[0].resultValue);
-		Assert.Equal(new[] { side.ToString() }, play.Rows());
+		Assert.Equal("IA_Damage=2 IA_Surge", Play.Face(die.Result));
+		Assert.Equal(new[] { "IA_Damage 2", "IA_Surge 1" }, play.Rows());
 	}
 
 	[Fact]

@@ -43,8 +43,6 @@ public class UIButton : MonoBehaviour
 
 public class UIToggle : MonoBehaviour
 {
-	public static UIToggle current;
-
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	[SerializeField] private bool state;
 
@@ -61,10 +59,7 @@ public class UIToggle : MonoBehaviour
 				return;
 			}
 			state = value;
-			UIToggle previous = current;
-			current = this;
 			EventDelegate.Execute(onChange);
-			current = previous;
 		}
 	}
 

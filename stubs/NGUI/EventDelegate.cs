@@ -51,19 +51,4 @@ public class EventDelegate
 			item.Execute();
 		}
 	}
-
-	/// <summary>
-	/// Adds the delegate unless one with the same target and method is already in the list.
-	/// </summary>
-	public static void Add(List<EventDelegate> list, EventDelegate item)
-	{
-		foreach (EventDelegate existing in list)
-		{
-			if (existing.target == item.target && existing.methodName == item.methodName)
-			{
-				return;
-			}
-		}
-		list.Add(item);
-	}
 }

@@ -42,7 +42,6 @@ public class UIGrid : MonoBehaviour
 
 public class UITable : MonoBehaviour
 {
-	public int columns;
 	public Vector2 padding;
 
 	void Start()
@@ -52,44 +51,27 @@ public class UITable : MonoBehaviour
 
 	/// <summary>
 	/// Stacks the active children downward from the table's origin, each taking the height of the
-	/// widgets under it plus padding.y. With columns above 1, that many children share a row,
-	/// each column as wide as the widest child plus padding.x.
+	/// widgets under it plus padding.y.
 	/// </summary>
 	public void Reposition()
 	{
-		List<Transform> children = NGUITools.ActiveChildren(transform);
-		int perRow = Mathf.Max(columns, 1);
-		float[] top = new float[children.Count];
-		float[] bottom = new float[children.Count];
-		float columnWidth = 0f;
-		for (int i = 0; i < children.Count; ++i)
-		{
-			float left, right;
-			Measure(children[i], out left, out right, out bottom[i], out top[i]);
-			columnWidth = Mathf.Max(columnWidth, right - left);
-		}
-
 		float y = 0f;
-		for (int rowStart = 0; rowStart < children.Count; rowStart += perRow)
+		foreach (Transform child in NGUITools.ActiveChildren(transform))
 		{
-			float rowHeight = 0f;
-			for (int i = rowStart; i < children.Count && i < rowStart + perRow; ++i)
-			{
-				float x = (i - rowStart) * (columnWidth + padding.x);
-				children[i].localPosition = new Vector3(x, y - top[i], children[i].localPosition.z);
-				rowHeight = Mathf.Max(rowHeight, top[i] - bottom[i]);
-			}
-			y -= rowHeight + padding.y;
+			float bottom, top;
+			Measure(child, out bottom, out top);
+			child.localPosition = new Vector3(0f, y - top, child.localPosition.z);
+			y -= top - bottom + padding.y;
 		}
 	}
 
 	/// <summary>
-	/// The extent of the active widgets under a child, in the table's space, relative to the
-	/// child's origin.
+	/// The vertical extent of the active widgets under a child, in the table's space, relative to
+	/// the child's origin.
 	/// </summary>
-	void Measure(Transform child, out float left, out float right, out float bottom, out float top)
+	void Measure(Transform child, out float bottom, out float top)
 	{
-		left = right = bottom = top = 0f;
+		bottom = top = 0f;
 		bool first = true;
 		foreach (UIWidget widget in child.GetComponentsInChildren<UIWidget>())
 		{
@@ -101,8 +83,6 @@ public class UITable : MonoBehaviour
 					point = t.localPosition + t.localRotation * new Vector3(point.x * t.localScale.x, point.y * t.localScale.y, point.z * t.localScale.z);
 				}
 				point -= child.localPosition;
-				left = first ? point.x : Mathf.Min(left, point.x);
-				right = first ? point.x : Mathf.Max(right, point.x);
 				bottom = first ? point.y : Mathf.Min(bottom, point.y);
 				top = first ? point.y : Mathf.Max(top, point.y);
 				first = false;

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's tweens: UITweener moves a value from `from` to `to` over game time; TweenPosition,
-// TweenScale, TweenRotation, TweenColor, TweenAlpha and TweenTransform apply it to their object.
+// TweenScale, TweenRotation, TweenColor and TweenAlpha apply it to their object.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -202,22 +202,15 @@ public class TweenAlpha : UITweener
 	}
 }
 
+/// <summary>
+/// Only holds its ends: no scene object plays one.
+/// </summary>
 public class TweenTransform : UITweener
 {
 	public Transform from;
 	public Transform to;
 
-	/// <summary>
-	/// Moves between the two transforms' world positions and rotations and their local scales.
-	/// </summary>
 	protected override void Apply(float factor)
 	{
-		if (from == null || to == null)
-		{
-			return;
-		}
-		transform.position = Vector3.Lerp(from.position, to.position, factor);
-		transform.rotation = Quaternion.Slerp(from.rotation, to.rotation, factor);
-		transform.localScale = Vector3.Lerp(from.localScale, to.localScale, factor);
 	}
 }

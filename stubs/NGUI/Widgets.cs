@@ -7,7 +7,6 @@ public class UIWidget : MonoBehaviour
 	public int width = 100;
 	public int height = 100;
 	public Color color = Color.white;
-	public int depth;
 
 	// The widget's opacity, kept in color.a.
 	public float alpha
@@ -61,16 +60,14 @@ public class UITexture : UIWidget
 public class UIPanel : MonoBehaviour
 {
 	public float alpha = 1f;
-	public Vector2 center;
 	public float width;
 	public float height;
 
 	/// <summary>
-	/// Sets the panel's rectangle: its centre (x, y) in the panel's space and its size.
+	/// Sets the panel's size; its centre (x, y) is not kept.
 	/// </summary>
 	public void SetRect(float x, float y, float width, float height)
 	{
-		center = new Vector2(x, y);
 		this.width = width;
 		this.height = height;
 	}

@@ -111,18 +111,11 @@ namespace UnityEngine
 
 		public Texture mainTexture { get; set; }
 
-		public Color color
-		{
-			get => GetColor("_Color");
-			set => SetColor("_Color", value);
-		}
-
 		/// <summary>
 		/// A colour property never set reads as white.
 		/// </summary>
 		public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out Color value) ? value : Color.white;
 		public void SetColor(string propertyName, Color value) => colors[propertyName] = value;
-		public float GetFloat(string propertyName) => floats.TryGetValue(propertyName, out float value) ? value : 0f;
 		public void SetFloat(string propertyName, float value) => floats[propertyName] = value;
 	}
 
@@ -214,18 +207,10 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Holds no clips: Play records the name of what was asked to play.
+	/// Holds no clips: Play only says whether it could play.
 	/// </summary>
 	public class Animation : Behaviour
 	{
-		[NonSerialized] string playing;
-
-		public bool Play(string animation)
-		{
-			if (!isActiveAndEnabled)
-				return false;
-			playing = animation;
-			return true;
-		}
+		public bool Play(string animation) => isActiveAndEnabled;
 	}
 }

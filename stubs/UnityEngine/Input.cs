@@ -34,9 +34,7 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public static class Input
@@ -55,7 +53,6 @@ namespace UnityEngine
 			set => touchList = value ?? new Touch[0];
 		}
 
-		public static int touchCount => touchList.Length;
 		public static Touch GetTouch(int index) => touchList[index];
 		public static Vector3 acceleration { get; set; }
 		public static DeviceOrientation deviceOrientation { get; set; }

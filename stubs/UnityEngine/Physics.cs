@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's physics: Rigidbody integrated each fixed step under gravity, a body's collider
-// taken as a sphere that static boxes stop, triggers, collision messages and raycasts.
+// taken as a sphere that static boxes stop, the solid spheres of two bodies kept apart, triggers, collision
+// messages and raycasts.
 using System;
 using System.Collections.Generic;
 
@@ -42,7 +43,6 @@ namespace UnityEngine
 		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
 		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Change(force, mode);
@@ -142,10 +142,9 @@ namespace UnityEngine
 			worldCenter = transform.position;
 		}
 
-		internal virtual bool Raycast(Ray ray, out float distance, out Vector3 normal)
+		internal virtual bool Raycast(Ray ray, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			return false;
 		}
 	}
@@ -174,16 +173,14 @@ namespace UnityEngine
 		/// <summary>
 		/// The slab test in the box's own axes; a ray starting inside does not hit.
 		/// </summary>
-		internal override bool Raycast(Ray ray, out float distance, out Vector3 normal)
+		internal override bool Raycast(Ray ray, out float distance)
 		{
 			Quaternion toLocal = Quaternion.Inverse(worldRotation);
 			Vector3 origin = toLocal * (ray.origin - worldCenter);
 			Vector3 direction = toLocal * ray.direction;
 			Vector3 half = halfExtents;
 			float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-			Vector3 enterNormal = Vector3.zero;
 			distance = 0f;
-			normal = Vector3.zero;
 			for (int axis = 0; axis < 3; axis++)
 			{
 				if (Mathf.Abs(direction[axis]) < 1e-8f)
@@ -196,18 +193,12 @@ namespace UnityEngine
 				float far = (half[axis] - origin[axis]) / direction[axis];
 				if (near > far)
 					(near, far) = (far, near);
-				if (near > enter)
-				{
-					enter = near;
-					enterNormal = Vector3.zero;
-					enterNormal[axis] = direction[axis] > 0f ? -1f : 1f;
-				}
+				enter = Mathf.Max(enter, near);
 				exit = Mathf.Min(exit, far);
 			}
 			if (exit < enter || enter < 0f)
 				return false;
 			distance = enter;
-			normal = worldRotation * enterNormal;
 			return true;
 		}
 
@@ -264,36 +255,26 @@ namespace UnityEngine
 			sphereRadius = bound = radiusValue * Mathf.Max(Mathf.Abs(scale.x), Mathf.Max(Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
 		}
 
-		internal override bool Raycast(Ray ray, out float distance, out Vector3 normal)
+		internal override bool Raycast(Ray ray, out float distance)
 		{
 			Vector3 offset = ray.origin - worldCenter;
 			float along = Vector3.Dot(offset, ray.direction);
 			float rest = offset.sqrMagnitude - sphereRadius * sphereRadius;
 			float discriminant = along * along - rest;
 			distance = -along - Mathf.Sqrt(Mathf.Max(discriminant, 0f));
-			normal = Vector3.zero;
-			if (discriminant < 0f || rest < 0f || distance < 0f)
-				return false;
-			normal = (ray.GetPoint(distance) - worldCenter).normalized;
-			return true;
+			return discriminant >= 0f && rest >= 0f && distance >= 0f;
 		}
 	}
 
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
-		public Vector3 relativeVelocity;
-		public Transform transform => collider.transform;
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider?.transform;
 	}
 
 	public static class Physics
@@ -326,7 +307,7 @@ namespace UnityEngine
 			foreach (Rigidbody body in EngineHost.bodies)
 			{
 				Collider own = body.destroyed ? null : body.GetComponent<Collider>();
-				if (own == null || !own.Usable)
+				if (own == null || !own.gameObject.activeInHierarchy)
 					continue;
 				own.Refresh();
 				float reach = own.sphereRadius + body.velocity.magnitude * deltaTime + 1f;
@@ -354,14 +335,16 @@ namespace UnityEngine
 			HashSet<(Rigidbody, Collider)> newContacts = new HashSet<(Rigidbody, Collider)>();
 			HashSet<(Rigidbody, Collider)> newOverlaps = new HashSet<(Rigidbody, Collider)>();
 			List<(GameObject, string, object)> messages = new List<(GameObject, string, object)>();
+			Meet(newContacts, messages);
 			int count = EngineHost.bodies.Count;
 			for (int i = 0; i < count; i++)
 			{
 				Rigidbody body = EngineHost.bodies[i];
-				if (body.destroyed || !body.gameObject.activeInHierarchy || body.isKinematic)
+				if (body.destroyed || !body.gameObject.activeInHierarchy)
 					continue;
 				Collider own = body.GetComponent<Collider>();
-				bool solid = own != null && own.enabled && !own.isTrigger;
+				// A body whose collider is off still keeps out of the boxes, as its solid sphere would.
+				bool solid = own != null && !own.isTrigger;
 				// A fast body moves in steps of at most half its radius, so it cannot pass through a thin box.
 				int parts = 1;
 				nearby.Clear();
@@ -438,8 +421,8 @@ namespace UnityEngine
 				Vector3 velocity = body.velocity;
 				if (newContacts.Add((body, box)) && !contacts.Contains((body, box)))
 				{
-					messages.Add((body.gameObject, "OnCollisionEnter", new Collision { gameObject = box.gameObject, collider = box, relativeVelocity = velocity }));
-					messages.Add((box.gameObject, "OnCollisionEnter", new Collision { gameObject = body.gameObject, collider = own, relativeVelocity = -velocity }));
+					messages.Add((body.gameObject, "OnCollisionEnter", new Collision { gameObject = box.gameObject }));
+					messages.Add((box.gameObject, "OnCollisionEnter", new Collision { gameObject = body.gameObject }));
 				}
 				if (depth > kContactSlop)
 					body.transform.position += normal * (depth - kContactSlop);
@@ -451,6 +434,51 @@ namespace UnityEngine
 				}
 			}
 			return pressed;
+		}
+
+		/// <summary>
+		/// Pushes apart the solid spheres of two bodies that overlap and takes away the speed with which they
+		/// close; on first contact each body is told of the other.
+		/// </summary>
+		static void Meet(HashSet<(Rigidbody, Collider)> newContacts, List<(GameObject, string, object)> messages)
+		{
+			List<SphereCollider> spheres = new List<SphereCollider>();
+			foreach (Collider collider in EngineHost.colliders)
+				if (collider is SphereCollider sphere && !sphere.isTrigger && sphere.Usable && sphere.attachedRigidbody != null)
+					spheres.Add(sphere);
+			for (int i = 0; i < spheres.Count; i++)
+			{
+				for (int j = i + 1; j < spheres.Count; j++)
+				{
+					Rigidbody first = spheres[i].attachedRigidbody, second = spheres[j].attachedRigidbody;
+					if (first == second)
+						continue;
+					spheres[i].Refresh();
+					spheres[j].Refresh();
+					Vector3 between = spheres[j].worldCenter - spheres[i].worldCenter;
+					float depth = spheres[i].sphereRadius + spheres[j].sphereRadius - between.magnitude;
+					if (depth <= 0f)
+						continue;
+					// The push runs across gravity, so a body falling on another in a corner slides off it rather
+					// than coming to rest on top.
+					Vector3 down = gravity.normalized;
+					Vector3 normal = between - down * Vector3.Dot(between, down);
+					normal = normal.magnitude > 1e-4f ? normal.normalized : Vector3.Cross(down, Vector3.right).normalized;
+					if (newContacts.Add((first, spheres[j])) && !contacts.Contains((first, spheres[j])))
+					{
+						messages.Add((first.gameObject, "OnCollisionEnter", new Collision { gameObject = second.gameObject }));
+						messages.Add((second.gameObject, "OnCollisionEnter", new Collision { gameObject = first.gameObject }));
+					}
+					first.transform.position -= normal * (depth * 0.5f);
+					second.transform.position += normal * (depth * 0.5f);
+					float closing = Vector3.Dot(second.velocity - first.velocity, normal);
+					if (closing < 0f)
+					{
+						first.velocity += normal * (closing * 0.5f);
+						second.velocity -= normal * (closing * 0.5f);
+					}
+				}
+			}
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
@@ -474,8 +502,8 @@ namespace UnityEngine
 				if (!collider.Usable || (layerMask & (1 << collider.gameObject.layer)) == 0)
 					continue;
 				collider.Refresh();
-				if (collider.Raycast(ray, out float distance, out Vector3 normal) && distance <= maxDistance)
-					hits.Add(new RaycastHit { point = ray.GetPoint(distance), normal = normal, distance = distance, collider = collider });
+				if (collider.Raycast(ray, out float distance) && distance <= maxDistance)
+					hits.Add(new RaycastHit { distance = distance, collider = collider });
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();

@@ -95,20 +95,12 @@ namespace UnityEngine
 			set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
 		}
 
-		public Vector3 eulerAngles
-		{
-			get => rotation.eulerAngles;
-			set => rotation = Quaternion.Euler(value);
-		}
-
 		/// <summary>
 		/// The world scale, taken as the product of the local scales up the chain.
 		/// </summary>
 		public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
 		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
