@@ -48,7 +48,7 @@ public class Rules
 
 	/// <summary>
 	/// Settings loaded from a store: an empty one gives the defaults; names that no longer parse are
-	/// left out (active dice match any case, preset and table dice only the exact name).
+	/// left out (active and table dice match any case, preset dice only the exact name).
 	/// </summary>
 	[Theory]
 	[InlineData("", "1 False 2 REBEL False True True True False False active=Rebellion_Red,Rebellion_Black,IA_Black,IA_Blue,IA_Red,IA_White,IA_Green,IA_Yellow,"
