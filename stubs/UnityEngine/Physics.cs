@@ -446,6 +446,9 @@ namespace UnityEngine
 			foreach (Collider collider in EngineHost.colliders)
 				if (collider is SphereCollider sphere && !sphere.isTrigger && sphere.Usable && sphere.attachedRigidbody != null)
 					spheres.Add(sphere);
+			// The push runs across gravity, so a body falling on another in a corner slides off it rather than
+			// coming to rest on top.
+			Vector3 down = gravity.normalized;
 			for (int i = 0; i < spheres.Count; i++)
 			{
 				for (int j = i + 1; j < spheres.Count; j++)
@@ -459,9 +462,6 @@ namespace UnityEngine
 					float depth = spheres[i].sphereRadius + spheres[j].sphereRadius - between.magnitude;
 					if (depth <= 0f)
 						continue;
-					// The push runs across gravity, so a body falling on another in a corner slides off it rather
-					// than coming to rest on top.
-					Vector3 down = gravity.normalized;
 					Vector3 normal = between - down * Vector3.Dot(between, down);
 					normal = normal.magnitude > 1e-4f ? normal.normalized : Vector3.Cross(down, Vector3.right).normalized;
 					if (newContacts.Add((first, spheres[j])) && !contacts.Contains((first, spheres[j])))
