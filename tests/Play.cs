@@ -95,7 +95,10 @@ public class Play
 	/// </summary>
 	public void MainMenu() => Run("key Escape", "wait 2", "tap ButtonSomethingNew", "wait 1");
 
-	public static void Place(DieBase die, float x, float y) => die.transform.position = new Vector3(x, y, -1f);
+	/// <summary>
+	/// Moves a die across the table, keeping the depth at which its roll left it.
+	/// </summary>
+	public static void Place(DieBase die, float x, float y) => die.transform.position = new Vector3(x, y, die.transform.position.z);
 
 	/// <summary>
 	/// Turns a die at rest to its first side showing face ("Number=4", "IA_Damage=2 IA_Surge").

@@ -96,15 +96,19 @@ public class TableJobs
 	public void Job06_DraggedDieIsThrownAndLands()
 	{
 		Play play = new Play();
-		DieBase die = play.Add(DieType.Generic_D6)[0];
-		Play.Place(die, -2f, -4f);
-		play.Run("drag Generic_D6 500 900");
-		Assert.Equal(DieBase.DieState.Dropping, die.curState);
-		Assert.True(die.GetComponent<Rigidbody>().velocity.magnitude > 1f);
-		play.Settle();
-		Assert.True(die.transform.position.x > 0f && die.transform.position.y > 0f);
-		Assert.Equal(-1f, die.transform.position.z, 2);
-		Assert.False(die.Selected);
+		// Each die is thrown from the depth where its roll left it, which differs from die to die by a
+		// rounding, so several are thrown.
+		foreach (DieBase die in play.Add(DieType.Generic_D4, DieType.Generic_D6, DieType.Generic_D8, DieType.Generic_D10, DieType.Generic_D12, DieType.Generic_D20))
+		{
+			Play.Place(die, -2f, -4f);
+			play.Run("drag " + die.dieType + " 500 900");
+			Assert.Equal(DieBase.DieState.Dropping, die.curState);
+			Assert.True(die.GetComponent<Rigidbody>().velocity.magnitude > 1f);
+			play.Settle();
+			Assert.True(die.transform.position.x > 0f && die.transform.position.y > 0f);
+			Assert.Equal(-1f, die.transform.position.z, 2);
+			Assert.False(die.Selected);
+		}
 	}
 
 	[Fact]

@@ -343,19 +343,20 @@ namespace UnityEngine
 				if (body.destroyed || !body.gameObject.activeInHierarchy)
 					continue;
 				Collider own = body.GetComponent<Collider>();
-				// A body whose collider is off still keeps out of the boxes, as its solid sphere would.
-				bool solid = own != null && !own.isTrigger;
+				// A body whose collider is off keeps out of the boxes by its other solid collider, at its size now.
+				Collider shape = own != null && !own.enabled ? Other(body) : own;
+				bool solid = shape != null && !shape.isTrigger;
 				// A fast body moves in steps of at most half its radius, so it cannot pass through a thin box.
 				int parts = 1;
 				nearby.Clear();
 				if (solid)
 				{
-					own.Refresh();
+					shape.Refresh();
 					float travel = body.velocity.magnitude * deltaTime;
-					parts = Math.Min((int)(travel / Mathf.Max(own.sphereRadius * 0.5f, 0.01f)) + 1, 20);
-					float reach = own.sphereRadius + travel + 1f;
+					parts = Math.Min((int)(travel / Mathf.Max(shape.sphereRadius * 0.5f, 0.01f)) + 1, 20);
+					float reach = shape.sphereRadius + travel + 1f;
 					foreach (BoxCollider box in solids)
-						if ((box.worldCenter - own.worldCenter).magnitude < box.bound + reach)
+						if ((box.worldCenter - shape.worldCenter).magnitude < box.bound + reach)
 							nearby.Add(box);
 				}
 				bool pressed = false;
@@ -363,7 +364,7 @@ namespace UnityEngine
 				{
 					body.Integrate(deltaTime / parts);
 					if (solid)
-						pressed |= Collide(body, own, nearby, newContacts, messages);
+						pressed |= Collide(body, shape, nearby, newContacts, messages);
 				}
 				if (pressed)
 				{
@@ -434,6 +435,17 @@ namespace UnityEngine
 				}
 			}
 			return pressed;
+		}
+
+		/// <summary>
+		/// The first enabled collider that moves with the body and is not a trigger.
+		/// </summary>
+		static Collider Other(Rigidbody body)
+		{
+			foreach (Collider collider in EngineHost.colliders)
+				if (collider.Usable && !collider.isTrigger && collider.attachedRigidbody == body)
+					return collider;
+			return null;
 		}
 
 		/// <summary>
