@@ -442,7 +442,7 @@ namespace UnityEngine
 		/// </summary>
 		static Collider Other(Rigidbody body)
 		{
-			foreach (Collider collider in EngineHost.colliders)
+			foreach (Collider collider in body.GetComponentsInChildren<Collider>())
 				if (collider.Usable && !collider.isTrigger && collider.attachedRigidbody == body)
 					return collider;
 			return null;
