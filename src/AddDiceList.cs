@@ -100,7 +100,9 @@ public class AddDiceList : MonoBehaviour
         {
             return;
         }
-        // Activated before the tween and coroutine start, because both need an active object.
+        // Activated before the tween and coroutine start, because both need an active object. A hide
+        // still sliding out is stopped, so it cannot deactivate the list once it shows.
+        StopCoroutine("CoroutineHidePart1Done");
         NGUITools.SetActive(gameObject, true);
         if (animated)
         {
@@ -127,7 +129,7 @@ public class AddDiceList : MonoBehaviour
         if (animated)
         {
             // The flag flips at once, but the object stays active until the reverse tween ends.
-            StartCoroutine(CoroutineHidePart1Done());
+            StartCoroutine("CoroutineHidePart1Done");
             isVisible = false;
 			AudioController.Instance.PlaySFx(AudioController.SoundEffect.AddDice_Disappear);
         }

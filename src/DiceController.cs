@@ -940,9 +940,7 @@ public class DiceController : MonoBehaviour
 					curDis.GetComponent<Rigidbody>().MovePosition(newPos);
 				}
 			}
-			// Stores the mouse position even for touches, so for touches the distance is measured
-			// against the mouse position.
-			this.inputLastPos[inputID] = Input.mousePosition;
+			this.inputLastPos[inputID] = inputPos;
 		}
 	}
 
@@ -965,7 +963,7 @@ public class DiceController : MonoBehaviour
 		if(!this.movingDice.ContainsKey(inputID))
 			return;
 		// static sitting resets the dragPositions for smooth dropping
-		Vector3 curPos = Input.mousePosition;
+		Vector3 curPos = inputPos;
 		if(this.dragPositions.ContainsKey(inputID))
 		{
 			Queue<Vector3> posAccum = dragPositions[inputID];

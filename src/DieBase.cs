@@ -417,6 +417,7 @@ public class DieBase : MonoBehaviour {
         // keep the loaded state with no physics reset.
         switch (curState) {
             case DieState.Dropping:
+                curState = DieState.PickedUp;
                 Dropped(new Vector3());
                 break;
             case DieState.PickedUp:

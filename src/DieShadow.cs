@@ -19,6 +19,7 @@ public class DieShadow : MonoBehaviour {
         if (_imageShadow == null) {
             Debug.LogWarning("Die shadow for '" + base.transform.parent.name + "' is NULL.");
             base.gameObject.SetActive(false);
+            return;
         }
 
         worldLightTransform = goLight.transform;

@@ -215,8 +215,8 @@ public class DieSide :  MonoBehaviour, IComparable<DieSide> {
     }
 
     /// <summary>
-    /// A face with fewer results sorts first. When the counts are equal, the per-index comparisons
-    /// are added together, so the list order matters.
+    /// A face with fewer results sorts first. When the counts are equal, the first index whose
+    /// results differ decides, so the list order matters.
     /// </summary>
     public int CompareTo(DieSide other) {
         var finalCompareValue = 0;
@@ -224,7 +224,10 @@ public class DieSide :  MonoBehaviour, IComparable<DieSide> {
             return results.Count.CompareTo(other.results.Count);
         }
         for (int index = 0; index < results.Count; index++) {
-            finalCompareValue += results[index].CompareTo(other.results[index]);
+            finalCompareValue = results[index].CompareTo(other.results[index]);
+            if (finalCompareValue != 0) {
+                break;
+            }
         }
         return finalCompareValue;
     }

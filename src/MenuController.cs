@@ -129,7 +129,7 @@ public class MenuController : MenuBase {
 			if (percent < 0.333f) {
 				TextureCircleFill.color = new Color(percent*3, 0, 0, 1);
 			}
-			if (percent < 0.6666f) {
+			else if (percent < 0.6666f) {
 				TextureCircleFill.color = new Color(1, percent*3, 0, 1);
 			}
 			else {

@@ -153,6 +153,7 @@ public class RadialMenuController : MenuBase
 	            {
 	                if ((currentSelectedButton != null) && (currentSelectedButton.gameObject != hit.collider.gameObject))
 	                {
+	                    currentSelectedButton.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	                    currentSelectedButton = hit.collider.gameObject;
 	                    currentSelectedButton.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	                    currentSelectedButton.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

@@ -32,7 +32,9 @@ public class ScreenOrientationController : MonoBehaviour
 		if (newOrientation != DeviceOrientation.Portrait && 
 			newOrientation != DeviceOrientation.PortraitUpsideDown)
 		{
-			// -1 means no pending change. A landscape, flat or unknown reading cancels the wait.
+			// -1 means no pending change. A landscape, flat or unknown reading cancels the wait, so
+			// a return to the candidate starts its clock again.
+			nextOrientation = curOrientation;
 			lastChangeTimeStamp = -1.0f;
 			return;
 		}

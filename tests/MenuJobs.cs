@@ -127,6 +127,9 @@ public class MenuJobs
 		Assert.Contains("Screen orientation: PortraitUpsideDown", play.Log);
 		play.Run("tilt Portrait", "wait 1.5");
 		Assert.EndsWith("orientation Portrait", play.Game.ScreenText());
+		// A flat reading on the way cancels the wait; it starts again when the device tips back.
+		play.Run("tilt PortraitUpsideDown", "wait 0.5", "tilt FaceUp", "wait 0.1", "tilt PortraitUpsideDown", "wait 1.5");
+		Assert.EndsWith("orientation PortraitUpsideDown", play.Game.ScreenText());
 	}
 
 	[Fact]

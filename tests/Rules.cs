@@ -113,7 +113,7 @@ public class Rules
 
 	[Theory]
 	[InlineData("Number=3", "Number=3", true, 0)]
-	[InlineData("SWRPG_Success SWRPG_Advantage", "SWRPG_Advantage SWRPG_Success", true, 0)]
+	[InlineData("SWRPG_Success SWRPG_Advantage", "SWRPG_Advantage SWRPG_Success", true, -1)]
 	[InlineData("SWRPG_Success SWRPG_Success", "SWRPG_Success SWRPG_Advantage", false, -1)]
 	[InlineData("SWRPG_Advantage", "SWRPG_Advantage SWRPG_Advantage", false, -1)]
 	[InlineData("IA_Damage=2 IA_Surge", "IA_Damage IA_Surge", false, 1)]

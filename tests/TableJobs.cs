@@ -90,6 +90,17 @@ public class TableJobs
 		Assert.Equal(new[] { true, true }, dice.Select(die => die.Selected));
 		play.Run("tap Generic_D6", "wait 1", "hold Generic_D6 1");
 		Assert.Equal(new[] { true, false }, dice.Select(die => die.Selected));
+		// A second finger that slides a little on the D8 while the first holds the D6 taps it.
+		Vector2 held = play.Game.ScreenPoint("Generic_D6").Value, tapped = play.Game.ScreenPoint("Generic_D8").Value;
+		play.Run("wait 1");
+		foreach (var (phase, slide) in new[] { (TouchPhase.Began, 0f), (TouchPhase.Moved, 5f), (TouchPhase.Moved, 10f), (TouchPhase.Ended, 10f) })
+		{
+			Input.touches = new[] { new Touch { fingerId = 0, position = held, phase = phase == TouchPhase.Moved ? TouchPhase.Stationary : phase },
+				new Touch { fingerId = 1, position = new Vector2(tapped.x + slide, tapped.y), phase = phase } };
+			play.Game.Step();
+		}
+		Input.touches = new Touch[0];
+		Assert.Equal(new[] { false, true }, dice.Select(die => die.Selected));
 	}
 
 	[Fact]
@@ -150,6 +161,12 @@ public class TableJobs
 		Assert.Equal(20f, play.Game.Scene.diceCamera.fieldOfView, 2);
 		Assert.Equal(27, play.AddList().Count);
 		Assert.Single(play.Rows());
+		// Zooming out before the list has slid away keeps it shown.
+		play.Dice.ZoomIn();
+		play.Game.Wait(0.1f);
+		play.Dice.ZoomOut();
+		play.Game.Wait(1f);
+		Assert.Equal(27, play.AddList().Count);
 		Play.Settings.AutoZoom = true;
 		play.Radial("RadialRoll");
 		Assert.Equal(14f, play.Game.Scene.diceCamera.fieldOfView, 2);
