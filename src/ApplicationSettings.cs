@@ -193,9 +193,9 @@ public class ApplicationSettings
         // loop the sound effects
         savedSounds.Clear();
         string savedSoundValue = string.Empty;
-        // Sound effects are looked up by enum value 0 to 53, and the key uses the value's name, so
-        // renaming a SoundEffect member orphans its saved sound.
-        for (int idx = 0; idx < 54; ++idx)
+        // Sound effects are looked up by enum value up to the NumSounds marker, and the key uses the
+        // value's name, so renaming a SoundEffect member orphans its saved sound.
+        for (int idx = 0; idx < (int)AudioController.SoundEffect.NumSounds; ++idx)
         {
             savedSoundValue = PlayerPrefs.GetString(kSoundboardPrefix + ((AudioController.SoundEffect)idx).ToString(), string.Empty);
             // An empty string means no sound was saved for this effect, so such effects never get

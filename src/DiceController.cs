@@ -489,7 +489,7 @@ public class DiceController : MonoBehaviour
 			// on x and y.
 			goDice.GetComponent<Rigidbody>().MovePosition(new Vector3(0f, 0f, -20f));
 			goDice.GetComponent<Rigidbody>().MoveRotation(Quaternion.Euler(new Vector3(UnityEngine.Random.Range(0f, 360f), UnityEngine.Random.Range(0f, 360f), UnityEngine.Random.Range(0f, 360f))));
-			goDice.GetComponent<Rigidbody>().AddForce(new Vector3(UnityEngine.Random.Range(-20, kMaxDiceQty), UnityEngine.Random.Range(-20, kMaxDiceQty), 0), ForceMode.Impulse);
+			goDice.GetComponent<Rigidbody>().AddForce(new Vector3(UnityEngine.Random.Range(-20, 20), UnityEngine.Random.Range(-20, 20), 0), ForceMode.Impulse);
 			this.RegisterDieEvents(goDice.GetComponent<DieBase>());
 			this.allRollingDice.Add(goDice);
 		}

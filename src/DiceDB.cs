@@ -9,9 +9,7 @@ public class DiceDB {
 
 	public static List<DieType> GetAllTypes() {
         var types = new List<DieType>();
-        // The bound 27 must equal the number of real DieType values counted from zero; adding a
-        // type to the enum without raising it leaves the new type out of this list.
-        for (int i = 0; i < 27; ++i) {
+        for (int i = 0; i < (int)DieType.NUM_TYPES; ++i) {
             types.Add((DieType)i);
         }
         return types;

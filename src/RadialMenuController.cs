@@ -55,7 +55,7 @@ public class RadialMenuController : MenuBase
 	/// <summary>
 	/// Layer mask for layer 10 only, so touch raycasts hit radial buttons and nothing else.
 	/// </summary>
-	private int radialUI = 1 << 10;
+	private int radialUI = DiceController.kUILayerMask;
 	/// <summary>
 	/// Near-zero rather than zero scale, so the tween has a start point and the transform never
 	/// collapses to a degenerate zero scale.
