@@ -228,7 +228,7 @@ public class ApplicationSettings
                 object result = Enum.Parse(typeof(DieType), savedDieValue, true);
                 if (result != null)
                 {
-                    DieType parsedValue = (DieType)((int)result);
+                    DieType parsedValue = (DieType)result;
                     activeDiceTypes.Add(parsedValue);
                 }
             }
@@ -253,7 +253,7 @@ public class ApplicationSettings
                 object result = Enum.Parse(typeof(DieType), savedDieValue, true);
                 if (result != null)
                 {
-                    DieType parsedValue = (DieType)((int)result);
+                    DieType parsedValue = (DieType)result;
                     currentRollingDice.Add(parsedValue);
                 }
             }

@@ -141,8 +141,6 @@ public class DiceController : MonoBehaviour
 	/// </summary>
 	private void OnApplicationQuit()
 	{
-		if(mouseInputID == 0)
-			mouseInputID = 0;
 		SaveState();
 	}
 	
@@ -403,7 +401,7 @@ public class DiceController : MonoBehaviour
 		Color wobbleColor = this.matDieWobble.GetColor("_Color");
 		while(percent < 1f)
 		{
-			alphaVal = (1f - (percent * 1.0f));
+			alphaVal = 1f - percent;
 			foreach(DieBase toChangeAlpha in diceComponents)
 				toChangeAlpha.SetSidesAlpha(alphaVal);
 			this.matDieWobble.SetFloat("_WobbleFactor", wobbleStart + ((wobbleEnd - wobbleStart) * percent));
@@ -484,7 +482,7 @@ public class DiceController : MonoBehaviour
 		GameObject toAdd = PrefabDieForType(typeToAdd);
 		if(toAdd != null)
 		{
-			GameObject goDice = GameObject.Instantiate(toAdd) as GameObject;
+			GameObject goDice = GameObject.Instantiate(toAdd);
 			// Spawns the die at z = -20 with a random rotation and a sideways impulse of -20 to 20
 			// on x and y.
 			goDice.GetComponent<Rigidbody>().MovePosition(new Vector3(0f, 0f, -20f));
@@ -836,8 +834,7 @@ public class DiceController : MonoBehaviour
 			}
 			else if(this.dragPositions.ContainsKey(inputID))
 			{
-				Vector3 newPos;
-				newPos = new Vector3();
+				Vector3 newPos = new Vector3();
 				Queue<Vector3> posAccum = dragPositions[inputID];
 				// The throw velocity is the sum of the steps between remembered positions, scaled
 				// by 3 on x and y with z set to 0. A queue that holds fewer than four positions
@@ -1059,7 +1056,7 @@ public class DiceController : MonoBehaviour
 		sb.AppendLine("-----------------------------");
 		foreach(int key in results)
 		{
-			sb.AppendLine(String.Format("Result: {0} Qty: {1} Per: {2}", key, total[key], (float)total[key] / (float)numDiceRolled));
+			sb.AppendLine(String.Format("Result: {0} Qty: {1} Per: {2}", key, total[key], (float)total[key] / numDiceRolled));
 		}
 		sb.AppendLine("-----------------------------");
 		Debug.Log(sb.ToString());

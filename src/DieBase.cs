@@ -466,18 +466,17 @@ public class DieBase : MonoBehaviour {
     /// range 20 gives a magnitude of 80 to 100.
     /// </summary>
     protected float GetRandomPositiveOrNegativeRangeValueAtLeast(float atLeast, float range) {
-        float mwahaha = 0f;
-        mwahaha = Random.Range(-range, range);
-        if (mwahaha < 0f) {
-            mwahaha -= atLeast;
+        float randomValue = Random.Range(-range, range);
+        if (randomValue < 0f) {
+            randomValue -= atLeast;
         } else {
-            mwahaha += atLeast;
+            randomValue += atLeast;
         }
-        return mwahaha;
+        return randomValue;
     }
 
     protected void SetVertexColors() {
-        MeshFilter filter = base.gameObject.GetComponent<MeshFilter>();
+        MeshFilter filter = gameObject.GetComponent<MeshFilter>();
         // Reading filter.mesh gives this die its own mesh instance, so the colour written here
         // does not change other dice sharing the model.
         Mesh mesh = filter.mesh;

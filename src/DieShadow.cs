@@ -15,10 +15,10 @@ public class DieShadow : MonoBehaviour {
     void Awake() {
         GameObject goLight = GameObject.FindGameObjectWithTag("DieLight");
 
-        _imageShadow = base.gameObject.GetComponent<MeshRenderer>();
+        _imageShadow = gameObject.GetComponent<MeshRenderer>();
         if (_imageShadow == null) {
-            Debug.LogWarning("Die shadow for '" + base.transform.parent.name + "' is NULL.");
-            base.gameObject.SetActive(false);
+            Debug.LogWarning("Die shadow for '" + transform.parent.name + "' is NULL.");
+            gameObject.SetActive(false);
             return;
         }
 

@@ -162,8 +162,7 @@ public class DieSide :  MonoBehaviour, IComparable<DieSide> {
     /// </summary>
     public float GetFaceResultValue(Vector3 worldForward)
     {
-        float toReturn = Vector3.Dot(transform.forward, worldForward);
-        return toReturn;
+        return Vector3.Dot(transform.forward, worldForward);
     }
 
     /// <summary>
@@ -242,7 +241,7 @@ public class DieSide :  MonoBehaviour, IComparable<DieSide> {
             stringVal.Append(result.resultValue);
         }
         stringVal.Append("]");
-        return String.Format(stringVal.ToString());
+        return stringVal.ToString();
     }
 
     /// <summary>

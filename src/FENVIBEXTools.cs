@@ -164,7 +164,7 @@ public static class FENVIBEXTools
     {
         // Spawns at the world pose and then reparents. Assigning Transform.parent keeps the world
         // position, and scale is then forced to one.
-        GameObject comp = Object.Instantiate(prefab, worldPos, worldRot) as GameObject;
+        GameObject comp = Object.Instantiate(prefab, worldPos, worldRot);
         if (comp != null && parent != null)
         {
             comp.transform.parent = parent.transform;
