@@ -143,7 +143,7 @@ public class AudioController : MonoBehaviour {
 	// Map sound effect types to loaded audioclips in a dictionary
 	public System.Collections.Generic.Dictionary<SoundEffect, AudioClip> dictSoundLibrary = new System.Collections.Generic.Dictionary<SoundEffect, AudioClip>();
 	
-	// AudioClips are reference counted (though loaded more than once_ and if they drop to 0 references after a load_ unload them)
+	// AudioClips are reference counted (though loaded more than once, and if they drop to 0 references after a load, unload them)
 	public System.Collections.Generic.Dictionary<AudioClip, int> dictAudioRefCount = new System.Collections.Generic.Dictionary<AudioClip, int>();
 	#endregion /Libraries
 	
@@ -546,11 +546,11 @@ public class AudioController : MonoBehaviour {
 	/// <summary>
 	/// Loads the sound effect to the provided type. Performs ref-counting
 	/// and unloading of previous effects.
-	/// If passed an empty string for resource path_ no sound is loaded/added and
+	/// If passed an empty string for resource path, no sound is loaded/added and
 	/// the method returns
 	/// </summary>
 	public void LoadSoundEffect(String resourcePath, SoundEffect sfxType) {
-		// Remove from the sound dictionary (and then, if appropriate_ unload the old resource)
+		// Remove from the sound dictionary (and then, if appropriate, unload the old resource)
 		if (dictSoundLibrary.ContainsKey(sfxType)) {
 			// The old clip is released before the new one is loaded. If both paths resolve to the
 			// same clip, a count of 1 reaches 0 and the asset is unloaded before Resources.Load is

@@ -195,15 +195,15 @@ public class DiceController : MonoBehaviour
 			if(ApplicationSettings.Instance.ShakeSensitivity > 0d)
 			{
 				AccelerationHelper.OnUpdate();
-				Vector3 iDir = AccelerationHelper.Acceleration;
-				float accDir = ApplicationSettings.Instance.ShakeSensitivity;
-				if(Mathf.Abs(iDir.x) > accDir || Mathf.Abs(iDir.y) > accDir || Mathf.Abs(iDir.z) > accDir)
+				Vector3 acceleration = AccelerationHelper.Acceleration;
+				float sensitivity = ApplicationSettings.Instance.ShakeSensitivity;
+				if(Mathf.Abs(acceleration.x) > sensitivity || Mathf.Abs(acceleration.y) > sensitivity || Mathf.Abs(acceleration.z) > sensitivity)
 				{
 					// Shakes above the sensitivity keep firing for several frames. Rolls are
 					// limited to one per 1.5 seconds so a single shake causes one roll.
 					if(Time.time - this.lastShakeToRollTime > kShakeRollFrequency)
 					{
-						this.RollDice(iDir);
+						this.RollDice(acceleration);
 						this.lastShakeToRollTime = Time.time;
 					}
 				}
@@ -436,7 +436,7 @@ public class DiceController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// InputWarnings if there are any rolling dice in existence
+	/// Checks if there are any rolling dice in existence
 	/// </summary>
 	/// <returns><c>true</c>, if there are rolling die, <c>false</c> otherwise.</returns>
 	public bool HasRollingDice()
@@ -445,7 +445,7 @@ public class DiceController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// InputWarnings if the current selected dice are of only one die type
+	/// Checks if the current selected dice are of only one die type
 	/// </summary>
 	/// <returns><c>true</c>, if the only selected die is of one types, <c>false</c> if there are any other die selected.</returns>
 	public bool HasSelectedDiceOfOneType()
@@ -923,9 +923,9 @@ public class DiceController : MonoBehaviour
 			if((this.movingDice.ContainsKey(inputID)) && (this.inputDistance[inputID] > this.nguiCamera.touchDragThreshold))
 			{
 				this.invertTimer = -1f;
-				GameObject curDis = this.movingDice[inputID];
-				curDis.GetComponent<DieBase>().PickedUp();
-				if(curDis != null && this.dragPositions.ContainsKey(inputID))
+				GameObject movingDie = this.movingDice[inputID];
+				movingDie.GetComponent<DieBase>().PickedUp();
+				if(movingDie != null && this.dragPositions.ContainsKey(inputID))
 				{
 					// Maps the screen point onto a plane 15 units in front of world z = 0 along
 					// negative z, so a held die floats above the table.
@@ -934,7 +934,7 @@ public class DiceController : MonoBehaviour
 					posAccum.Enqueue(newPos);
 					while(posAccum.Count > kNumDragPositionsRemembered)
 						posAccum.Dequeue();
-					curDis.GetComponent<Rigidbody>().MovePosition(newPos);
+					movingDie.GetComponent<Rigidbody>().MovePosition(newPos);
 				}
 			}
 			this.inputLastPos[inputID] = inputPos;

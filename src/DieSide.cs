@@ -140,8 +140,8 @@ public class DieSide :  MonoBehaviour, IComparable<DieSide> {
         images.AddRange(topSprites);
         var allSprites = GetComponents<PackedSprite>();
         images.AddRange(allSprites);
-        var boutSprites = GetComponentsInChildren<PackedSprite>();
-        images.AddRange(boutSprites);
+        var childSprites = GetComponentsInChildren<PackedSprite>();
+        images.AddRange(childSprites);
     }
 	
     /// <summary>
@@ -247,11 +247,11 @@ public class DieSide :  MonoBehaviour, IComparable<DieSide> {
     /// <summary>
     /// Replaces the whole colour, alpha included, on every sprite.
     /// </summary>
-    public void SetColor(Color newVertexColors)
+    public void SetColor(Color newColor)
     {
         foreach(var image in images)
         {
-            image.color = newVertexColors;
+            image.color = newColor;
         }
     }
 }

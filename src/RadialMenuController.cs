@@ -544,11 +544,11 @@ public class RadialMenuController : MenuBase
 		Vector3 vpTopRight = uiCamera.ViewportToWorldPoint(new Vector3(1f, 1f, this.transform.position.z-uiCamera.transform.position.z));
 		
 		// Convert the given new position into units needed
-		Vector3 newPosition2 = newPosition;
+		Vector3 screenPosition = newPosition;
 		// The menu's own z is used as the screen-to-world depth, so the spawn point and the
 		// viewport corners share one depth plane.
-		newPosition2.z = this.transform.position.z; // caution, z coords can make the menu a bit funky as it opens
-		Vector3 worldPoint = uiCamera.ScreenToWorldPoint(newPosition2);
+		screenPosition.z = this.transform.position.z; // caution, z coords can make the menu a bit funky as it opens
+		Vector3 worldPoint = uiCamera.ScreenToWorldPoint(screenPosition);
 		// The parent is moved to the touch point first, so the InverseTransformPoint calls below
 		// work in coordinates local to that new parent position.
 		tweenPosition.transform.parent.position = worldPoint;
