@@ -1,4 +1,4 @@
-// One test a job played through the menus and the device (Job12 to Job20), with the example's commands (see the README).
+// One test a job played through the menus and the device, with the example's commands (see the README).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -8,7 +8,7 @@ using Xunit;
 public class MenuJobs
 {
 	[Fact]
-	public void Job12_MainMenuOpensPopsClosesAndExits()
+	public void MainMenuOpensPopsClosesAndExits()
 	{
 		Play play = new Play();
 		play.Run("key Escape", "wait 2");
@@ -30,7 +30,7 @@ public class MenuJobs
 	}
 
 	[Fact]
-	public void Job13_ActiveDiceTogglesATypeAndAGroup()
+	public void ActiveDiceTogglesATypeAndAGroup()
 	{
 		Play play = new Play();
 		play.MainMenu();
@@ -45,7 +45,7 @@ public class MenuJobs
 	}
 
 	[Fact]
-	public void Job14_SettingsAreSavedOnCloseAndApplied()
+	public void SettingsAreSavedOnCloseAndApplied()
 	{
 		Play play = new Play();
 		play.Add(DieType.Generic_D6);
@@ -65,7 +65,7 @@ public class MenuJobs
 	}
 
 	[Fact]
-	public void Job15_CreditsAndHelpOpenAndClose()
+	public void CreditsAndHelpOpenAndClose()
 	{
 		Play play = new Play();
 		play.MainMenu();
@@ -80,7 +80,7 @@ public class MenuJobs
 	}
 
 	[Fact]
-	public void Job16_ActionsPlayThePacksSoundsAndNoneIsSilent()
+	public void ActionsPlayThePacksSoundsAndNoneIsSilent()
 	{
 		Play play = new Play();
 		int mark = play.Log.Count;
@@ -96,7 +96,7 @@ public class MenuJobs
 	}
 
 	[Fact]
-	public void Job17_EverythingComesBackAfterQuitAndRestart()
+	public void EverythingComesBackAfterQuitAndRestart()
 	{
 		Play play = new Play();
 		play.Run("tap AddDie-Generic_D8");
@@ -117,7 +117,7 @@ public class MenuJobs
 	}
 
 	[Fact]
-	public void Job18_UpsideDownForOverASecondTurnsTheScreen()
+	public void UpsideDownForOverASecondTurnsTheScreen()
 	{
 		Play play = new Play();
 		play.Run("tilt PortraitUpsideDown", "wait 0.8");
@@ -133,7 +133,7 @@ public class MenuJobs
 	}
 
 	[Fact]
-	public void Job19_SceneParts()
+	public void SceneParts()
 	{
 		Play play = new Play();
 		DieBase die = play.Add(DieType.Generic_D6)[0];
@@ -155,7 +155,7 @@ public class MenuJobs
 	}
 
 	[Fact]
-	public void Job20_DebugTestLogsHowOftenEachFaceCameUp()
+	public void DebugTestLogsHowOftenEachFaceCameUp()
 	{
 		Play play = new Play();
 		play.Game.Find("DiceController").GetComponent<DiceController>().DebugTest();

@@ -1,4 +1,4 @@
-// One test a job played on the table (Job01 to Job11), with the example's commands (see the README).
+// One test a job played on the table, with the example's commands (see the README).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -10,7 +10,7 @@ public class TableJobs
 	static List<string> Types(Play play) => play.Table.Select(die => die.dieType.ToString()).OrderBy(type => type).ToList();
 
 	[Fact]
-	public void Job01_StartOpensTheSavedTable()
+	public void StartOpensTheSavedTable()
 	{
 		string prefs = Path.GetTempFileName();
 		File.WriteAllText(prefs, "i\tEnabledDiceCount\t2\ns\tEnabledDie_0\tGeneric_D20\ns\tEnabledDie_1\tXWing_Attack\n"
@@ -23,7 +23,7 @@ public class TableJobs
 	}
 
 	[Fact]
-	public void Job02_TappingATypeAddsADieUpTo20()
+	public void TappingATypeAddsADieUpTo20()
 	{
 		Play play = new Play();
 		play.Run("tap AddDie-Generic_D6");
@@ -39,7 +39,7 @@ public class TableJobs
 	}
 
 	[Fact]
-	public void Job03_RollSumsTheUpwardFacesOfTheRolledDice()
+	public void RollSumsTheUpwardFacesOfTheRolledDice()
 	{
 		Play play = new Play();
 		List<DieBase> dice = play.Add(DieType.Generic_D6, DieType.Generic_D8);
@@ -56,7 +56,7 @@ public class TableJobs
 	}
 
 	[Fact]
-	public void Job04_ShakingAboveTheSensitivityRollsOnceIn15Seconds()
+	public void ShakingAboveTheSensitivityRollsOnceIn15Seconds()
 	{
 		Play play = new Play();
 		DieBase die = play.Add(DieType.Generic_D6)[0];
@@ -76,7 +76,7 @@ public class TableJobs
 	}
 
 	[Fact]
-	public void Job05_TapDoubleTapAndHoldSelect()
+	public void TapDoubleTapAndHoldSelect()
 	{
 		Play play = new Play();
 		List<DieBase> dice = play.Add(DieType.Generic_D6, DieType.Generic_D8);
@@ -104,7 +104,7 @@ public class TableJobs
 	}
 
 	[Fact]
-	public void Job06_DraggedDieIsThrownAndLands()
+	public void DraggedDieIsThrownAndLands()
 	{
 		Play play = new Play();
 		// Each die is thrown from the depth where its roll left it, which differs from die to die by a
@@ -123,7 +123,7 @@ public class TableJobs
 	}
 
 	[Fact]
-	public void Job07_TappingAResultRowTogglesItsDice()
+	public void TappingAResultRowTogglesItsDice()
 	{
 		Play play = new Play();
 		List<DieBase> dice = play.Add(DieType.Generic_D6, DieType.SWRPG_Force);
@@ -134,7 +134,7 @@ public class TableJobs
 	}
 
 	[Fact]
-	public void Job08_DeleteRemovesTheSelectedOrAll()
+	public void DeleteRemovesTheSelectedOrAll()
 	{
 		Play play = new Play();
 		List<DieBase> dice = play.Add(DieType.Generic_D6, DieType.Generic_D8, DieType.Generic_D20);
@@ -149,7 +149,7 @@ public class TableJobs
 	}
 
 	[Fact]
-	public void Job09_ZoomChangesTheViewAndHidesTheTableUI()
+	public void ZoomChangesTheViewAndHidesTheTableUI()
 	{
 		Play play = new Play();
 		play.Add(DieType.Generic_D6);
@@ -173,7 +173,7 @@ public class TableJobs
 	}
 
 	[Fact]
-	public void Job10_ModifyResultTurnsTheSelectedDice()
+	public void ModifyResultTurnsTheSelectedDice()
 	{
 		Play play = new Play();
 		DieBase die = play.Add(DieType.IA_Red)[0];
@@ -188,7 +188,7 @@ public class TableJobs
 	}
 
 	[Fact]
-	public void Job11_PresetsSaveLoadToggleAdditiveAndDelete()
+	public void PresetsSaveLoadToggleAdditiveAndDelete()
 	{
 		Play play = new Play();
 		play.Add(DieType.Generic_D6, DieType.Generic_D8);
