@@ -711,7 +711,7 @@ public class DiceController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Obtains the dice components for allr all selected dice
+	/// Obtains the dice components for all selected dice
 	/// </summary>
 	/// <returns>The selected dice components.</returns>
 	public List<DieBase> GetSelectedDiceComponents()
