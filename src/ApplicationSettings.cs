@@ -250,12 +250,7 @@ public class ApplicationSettings
             savedDieValue = PlayerPrefs.GetString(kCurrentDicePrefix + idx, string.Empty);
             try
             {
-                object result = Enum.Parse(typeof(DieType), savedDieValue, true);
-                if (result != null)
-                {
-                    DieType parsedValue = (DieType)result;
-                    currentRollingDice.Add(parsedValue);
-                }
+                currentRollingDice.Add((DieType)Enum.Parse(typeof(DieType), savedDieValue, true));
             }
             catch (Exception exc)
             {
